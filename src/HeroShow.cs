@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HeroShow : MonoBehaviour
+{
+	void Start ()
+        {
+ 	
+        }
+
+	void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class NavigatorGroup : MonoBehaviour
+{
+	public enum GroupMode {
+		RandomGroup = 0,
+		Equidistant = 1,
+		KeepSpacing = 2
+	}
+
+	public List<Navigator> navigators;
+	public GroupMode CurrentGroupMode = GroupMode.Equidistant;
+
+	// Use this for initialization
+	public void Start ()
+	{
+		if( Application.isPlaying ){
+			if( CurrentGroupMode == GroupMode.RandomGroup ){
+
+				foreach( Navigator nav in navigators ) {
+					if( nav != null ){
+						nav.InitialProgress = Random.Range(0.0f, 1.0f);
+					}else{
+						Debug.LogWarning("Null navigator in pattern.");
+					}
+				}
+			}else if( CurrentGroupMode == GroupMode.Equidistant ){
+				float i = Random.Range(0.0f, 1.0f);
+
+				foreach( Navigator nav in navigators ) {
+					if( nav != null ){
+						nav.InitialProgress = i;
+						i += (1/(float)navigators.Count);
+
+						if( i > 1.0f ){
+							i %= 1f;
+
+							if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
+								i = 1f - i;
+							}
+						}
+					}else{
+						Debug.LogWarning("Null navigator in pattern.");
+					}
+
+				}
+			}else if( CurrentGroupMode == GroupMode.KeepSpacing ){
+				float i = Random.Range(0.0f, 1.0f);
+
+				foreach( Navigator nav in navigators ) {
+					if( nav != null ){
+						float initialProgress = nav.InitialProgress + i;
+						if( initialProgress > 1.0f ){
+							initialProgress %= 1f;
+							if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
+								initialProgress = 1f - initialProgress;
+								if( nav.CurrentNavigatorDirection == Navigator.NavigatorDirection.Forward ){
+									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Backward;
+								}else{
+									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Forward;
+								}
+							}
+						}
+
+						nav.InitialProgress = initialProgress;
+					}
+					
+				}
+			}
+		}
+	}
+}

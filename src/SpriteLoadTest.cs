@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SpriteLoadTest : MonoBehaviour {
+	
+	private SpriteRenderer spr;
+	
+	void Awake()
+	{
+		spr = GetComponent<SpriteRenderer>();
+	}
+	
+	void Start () {
+		spr.sprite = SpriteContainer.GetSprite("Splash");
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class twJaugeItem : twItems
+{
+
+    public abstract void JaugeBurst();
+
+}

@@ -1,0 +1,15 @@
+/*
+ * A component whose Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class twPartenManager : MonoBehaviour {
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
