@@ -122,7 +122,7 @@ public partial class AdsManager : MonoBehaviour
         Debug.LogError("网络请求text===>" + res);
         try
         {
-            Hashtable json = MiniJSON.jsonDecode(res) as Hashtable;
+            Hashtable json = twMiniJSON.MiniJSON.jsonDecode(res) as Hashtable;
             string flag = json["flag"] as string;
             if (flag == "001")
             {

@@ -124,7 +124,7 @@ public class Ennemy : MonoBehaviour
     public virtual void OnTriggerEnter2D(Collider2D col)
     {
         twHero heroScript = col.GetComponent<twHero>();
-        if (twGameManager.GetGameManager().CurrentGameStatus == twGameManager.GameStatus.Playing && heroScript != null && heroScript.CurrentHeroStatus == twHero.HeroStatus.Normal)
+        if (twGameManager.GetGameManager().CurrentGameStatus == twGameManager.GameStatus.Playing && heroScript != null && heroScript.CurrentHeroStatus == twHero.HeroStatus.Ok)
         {
             StartCoroutine(TriggerEnterRoutine(heroScript));
         }

@@ -178,8 +178,8 @@ public class Hero : MonoBehaviour {
     baseCrownSprite = AvatarCrown.GetComponent<SpriteRenderer> ().sprite;
 
     // Both death flags are cleared so the avatar starts in its live animation.
-    GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", false);
-    GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", false);
+    GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", false);
+    GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", false);
 
     dontTimeout = false;
   }
@@ -247,7 +247,7 @@ public class Hero : MonoBehaviour {
         CurrentHeroStatus = HeroStatus.Hurt;
         currentHurtInvicibletime = 0f;
 
-        GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", true);
+        GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", true);
 
       }else{
         currentHp -= dmg;
@@ -264,7 +264,7 @@ public class Hero : MonoBehaviour {
             CreateDeathCircle ();
             yield return null;
 
-            GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", true);
+            GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", true);
 
           }else{
 
@@ -288,7 +288,7 @@ public class Hero : MonoBehaviour {
 
           yield return null;
 
-          GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", true);
+          GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", true);
         }
       }
       // The speed decrease and the Jauge reset follow every hit that gets past the isTakingHit
@@ -321,8 +321,8 @@ public class Hero : MonoBehaviour {
 
     // The scarf is pushed behind other Avatar-layer sprites while the circle is shown;
     // EndHeroRebirth sets its order back to 15.
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingOrder = -1;
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingOrder = -1;
 
     // In the tutorial the circle goes straight to FixedUpdate's closing animation.
     if(gameManager.isTutoPlaying){
@@ -349,8 +349,8 @@ public class Hero : MonoBehaviour {
       circleDeath = go;
     }
 
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingOrder = -1;
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingOrder = -1;
   }
 
   /// <summary>
@@ -364,7 +364,7 @@ public class Hero : MonoBehaviour {
     TombStone.transform.position = this.transform.position;
     TombStone.transform.SetParent (twGameManager.GetGameManager().ScrollingLevel.transform, true);
 
-    GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", true);
+    GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", true);
 
     deathCircleClosing = true;
 
@@ -414,7 +414,7 @@ public class Hero : MonoBehaviour {
 
           CurrentHeroStatus = HeroStatus.Ok;
 
-          GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", false);
+          GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("hurt", false);
         }
       }
 
@@ -571,15 +571,15 @@ public class Hero : MonoBehaviour {
     SoundManager.GetSoundManager().FadeInRebirth();
     SoundManager.GetSoundManager().PlayRebirthLoop();
 
-    GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", false);
-    GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", false);
+    GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("finalDeath", false);
+    GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("dead", false);
 
     dontTimeout = false;
 
     if (HeroRebirthPrefab != null) {
       GameObject go = Instantiate (HeroRebirthPrefab);
-      go.transform.position = this.GetComponent<FingerDrag> ().GraphicalPosition.transform.position;
-      go.transform.SetParent (this.GetComponent<FingerDrag> ().GraphicalPosition.transform);
+      go.transform.position = this.GetComponent<twFingerDrag> ().GraphicalPosition.transform.position;
+      go.transform.SetParent (this.GetComponent<twFingerDrag> ().GraphicalPosition.transform);
       heroRebirth = go;
     }
   }
@@ -600,7 +600,7 @@ public class Hero : MonoBehaviour {
       heroRebirth.transform.SetParent (twGameManager.GetGameManager().ScrollingLevel.transform);
       heroRebirth.GetComponent<Animator> ().SetBool ("rebirthDone", true);
 
-      GetComponent<FingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("revival", true);
+      GetComponent<twFingerDrag> ().GraphicalPosition.GetComponentInChildren<Animator>().SetBool("revival", true);
 
       Destroy (heroRebirth, 4f);
       // If the circle is still expanding after 4 seconds and FixedUpdate has not removed it,
@@ -609,8 +609,8 @@ public class Hero : MonoBehaviour {
       heroRebirth = null;
     }
 
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
-    GetComponent<FingerDrag> ().ScarfRenderer.sortingOrder = 15;
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingLayerName = "Avatar";
+    GetComponent<twFingerDrag> ().ScarfRenderer.sortingOrder = 15;
   }
 
   void DestroyCircleDeath () {
@@ -629,7 +629,7 @@ public class Hero : MonoBehaviour {
     if(InvincibilityBubblePrefab != null){
       if(currentInvincibilityBubble == null){
         currentInvincibilityBubble = Instantiate (InvincibilityBubblePrefab);
-        var avatarFeet = this.GetComponent<FingerDrag> ().GraphicalPosition;
+        var avatarFeet = this.GetComponent<twFingerDrag> ().GraphicalPosition;
         currentInvincibilityBubble.transform.position = avatarFeet.transform.position - new Vector3(0, 1.5f, 0);
         currentInvincibilityBubble.transform.SetParent (avatarFeet.transform, true);
       }
@@ -698,7 +698,7 @@ public class Hero : MonoBehaviour {
           currentInsaneSword.transform.SetParent (avatarHand.transform, true);
 
           AvatarSword.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
-          GetComponent<FingerDrag>().ScarfRenderer.material = InsaneCape;
+          GetComponent<twFingerDrag>().ScarfRenderer.material = InsaneCape;
         }
       }
     }
@@ -714,7 +714,7 @@ public class Hero : MonoBehaviour {
       }
       // The cape returns to BaseCape whenever the insane sword is removed, and the blink chain
       // stops changing it because DoBlinkInsaneSword checks that the sword still exists.
-      GetComponent<FingerDrag>().ScarfRenderer.material = BaseCape;
+      GetComponent<twFingerDrag>().ScarfRenderer.material = BaseCape;
     }
   }
 
@@ -794,7 +794,7 @@ public class Hero : MonoBehaviour {
   IEnumerator DoBlinkInsaneSword (float blinkTime) {
     if (twGameManager.GetGameManager ().CurrentGameStatus == twGameManager.GameStatus.Playing) {
       if(currentInsaneSword != null){
-        LineRenderer setScarf = GetComponent<FingerDrag> ().ScarfRenderer;
+        LineRenderer setScarf = GetComponent<twFingerDrag> ().ScarfRenderer;
         if (blinkCheck) {
           setScarf.material = BaseCape;
         } else {

@@ -29,7 +29,7 @@ public class IAPBaseItem
 
 	public virtual void DeliverItems(){
 		// give player reward
-		if (rewardtype == VirtualCurrency.CurrencyType.Diamond || rewardtype == VirtualCurrency.CurrencyType.OffenseCredit || rewardtype == VirtualCurrency.CurrencyType.SoulStone) {
+		if (rewardtype == VirtualCurrency.CurrencyType.Diamond || rewardtype == VirtualCurrency.CurrencyType.Crystal || rewardtype == VirtualCurrency.CurrencyType.SoulStone) {
 			VirtualCurrency.AddCurrency (rewardtype, rewardvalue);
 		}
 	}

@@ -22,7 +22,7 @@ public class IxreRexIAP:IAPInterface
 		}
 
 		dictupgradeinfo.Clear ();
-		Hashtable itemjsonObj = MiniJSON.jsonDecode (itemdata) as Hashtable;
+		Hashtable itemjsonObj = twMiniJSON.MiniJSON.jsonDecode (itemdata) as Hashtable;
 		ArrayList uplist = itemjsonObj ["DataList"] as ArrayList;
 		foreach (Hashtable itemData in uplist) {
 			IAPUpgradeItem upitem = new IAPUpgradeItem 	();
@@ -55,7 +55,7 @@ public class IxreRexIAP:IAPInterface
 		}
 
 		dictStaticPackInfo.Clear ();
-		itemjsonObj = MiniJSON.jsonDecode (packdata) as Hashtable;
+		itemjsonObj = twMiniJSON.MiniJSON.jsonDecode (packdata) as Hashtable;
 		uplist = itemjsonObj ["DataList"] as ArrayList;
 		string bundletagstr;
 		foreach (Hashtable itemData in uplist) {

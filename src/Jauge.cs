@@ -165,9 +165,9 @@ public class Jauge : MonoBehaviour {
 	
 	IEnumerator UpdateCoinRoutine() {
 		if (sceneCoins.Length > 0) {
-			// Only DEFAULT and COIN1 coins are rerolled, so COIN2 and COIN3 coins keep their
+			// Only TO_BE_DETERMINED and COIN1 coins are rerolled, so COIN2 and COIN3 coins keep their
 			// value.
-			foreach (Coin c in sceneCoins) { yield return null; if (c.CurrentCoinType == Coin.CoinType.DEFAULT || c.CurrentCoinType == Coin.CoinType.COIN1) {
+			foreach (Coin c in sceneCoins) { yield return null; if (c.CurrentCoinType == Coin.CoinType.TO_BE_DETERMINED || c.CurrentCoinType == Coin.CoinType.COIN1) {
 					UpdateCoinValue(c); } } } }
 
 	public void UpdateCoinValue(Coin c) {
@@ -206,6 +206,6 @@ public class Jauge : MonoBehaviour {
 		if (c != null && val < Values.Count && val >= 0) {
 			c.Value = Values[val];
 			c.GetComponent<SpriteRenderer>().sprite = CoinSprites[val];
-			if (c.CurrentCoinType == Coin.CoinType.DEFAULT) { c.CurrentCoinType = Coin.CoinType.COIN1; } } }
+			if (c.CurrentCoinType == Coin.CoinType.TO_BE_DETERMINED) { c.CurrentCoinType = Coin.CoinType.COIN1; } } }
 
 }

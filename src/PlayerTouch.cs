@@ -91,7 +91,7 @@ public class PlayerTouch : MonoBehaviour {
 	void Start()
 	{
 		character = GameObject.Find("Hero").GetComponent<Hero>();
-		FingerDrag fd = goHero.GetComponent<FingerDrag>();
+		twFingerDrag fd = goHero.GetComponent<twFingerDrag>();
 		scafrenderer = goHero.GetComponentInChildren<LineRenderer>();
 		if(fd != null)
 			fd.enabled = false;

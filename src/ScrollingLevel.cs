@@ -11,7 +11,7 @@ public class ScrollingLevel : MonoBehaviour {
         Scrolling
     }
 
-    public ShopTransition EndPatternPrefab;
+    public twShopTransition EndPatternPrefab;
 
     public ScrollingLevel.ScrollingStatus CurrentScrollingStatus;
 
@@ -180,9 +180,9 @@ public class ScrollingLevel : MonoBehaviour {
         {
             if(pattern != null)
             {
-                if(pattern.AvailableIn == LevelElement.LevelList.None || pattern.AvailableIn == twGameManager.GetGameManager().ScrollingLevel.LevelElement.LevelName)
+                if(pattern.AvailableIn == LevelElement.LevelList.All || pattern.AvailableIn == twGameManager.GetGameManager().ScrollingLevel.LevelElement.LevelName)
                 {
-                    if(pattern.unlockedBy==string.Empty || AchievementManager.instance.unlockedFeatures.Contains(pattern.unlockedBy))
+                    if(pattern.unlockedBy==string.Empty || twAchieveManager.instance.unlockedFeatures.Contains(pattern.unlockedBy))
                     {
                         if(!patternDictionary[pattern.type].ContainsKey(pattern.Difficulty))
                             {
@@ -517,7 +517,7 @@ public class ScrollingLevel : MonoBehaviour {
                         pat = null;
                     }
                     else if (pat != null
-                        && (pat.AvailableIn == LevelElement.LevelList.None || pat.AvailableIn == this.LevelName)
+                        && (pat.AvailableIn == LevelElement.LevelList.All || pat.AvailableIn == this.LevelName)
                         && twGameManager.GetGameManager().CurrentDifficulty >= pat.Difficulty)
                     {
                         yield return null;

@@ -108,7 +108,7 @@ public class ToutorialIngameCollider : MonoBehaviour {
             // The two keys are tested independently, and each needs a matching tag, so one item
             // can raise at most the key for its own tag.
             if (!twGameProgress.GetToutorialKeyComplete(ToutorialTriggerKey.iFirstMeetCurrencyChest))
-                if (col.GetComponent<ToutorialShopItem>().itemtag == ToutorialShopItem.ToutorialShopItemTag.iCurrencyItem)
+                if (col.GetComponent<ToutorialShopItem>().itemtag == ToutorialShopItem.ToutorialShopItemTag.iCurrency)
                     CheckToutorialObject(ToutorialTriggerKey.iFirstMeetCurrencyChest, col);
             if (!twGameProgress.GetToutorialKeyComplete(ToutorialTriggerKey.iFirstMeetItemChest))
                 if (col.GetComponent<ToutorialShopItem>().itemtag == ToutorialShopItem.ToutorialShopItemTag.iEquipedItem)

@@ -183,7 +183,7 @@ public class twFingerDrag : MonoBehaviour {
 
         if (gameManager != null && !gameManager.adPlaying && gameManager.CurrentGameStatus != twGameManager.GameStatus.EndScore && gameManager.CurrentGameStatus != twGameManager.GameStatus.Menu)
         {
-            if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Init) && (gameManager.CurrentLevel == 1) && !tutoPlayed)
+            if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting) && (gameManager.CurrentLevel == 1) && !tutoPlayed)
             {
                 autoMoveHero();
                 fingerDraggedStopTime = 0f;
@@ -204,7 +204,7 @@ public class twFingerDrag : MonoBehaviour {
                     {
                         MainFingerID = touch.fingerId;
                         CurrentDragState = DragState.Dragged;
-                        if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Init)
+                        if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting)
                             || (gameManager.CurrentGameStatus == twGameManager.GameStatus.Paused))
                         {
                             tutoPlayed = true;
@@ -223,7 +223,7 @@ public class twFingerDrag : MonoBehaviour {
                     }
                     else if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began)
                     {
-                        if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Init)
+                        if ((gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting)
                             || (gameManager.CurrentGameStatus == twGameManager.GameStatus.Paused))
                         {
                             StartDragging();

@@ -225,7 +225,7 @@ public class twFingerDragSingle : MonoBehaviour {
                     {
                         if (gameManager.CurrentGameStatus != twGameManager.GameStatus.Menu)
                         {
-                            if (gameManager.CurrentGameStatus == twGameManager.GameStatus.TutorialStart)
+                            if (gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting)
                             {
                                 if (gameManager.CurrentLevel == 1)
                                 {
@@ -251,7 +251,7 @@ public class twFingerDragSingle : MonoBehaviour {
                 {
                     if (gameManager.CurrentGameStatus != twGameManager.GameStatus.Menu)
                     {
-                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.TutorialStart)
+                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting)
                         {
                             if (gameManager.CurrentLevel == 1)
                             {
@@ -277,7 +277,7 @@ public class twFingerDragSingle : MonoBehaviour {
                                         MainFingerID = t.fingerId;
                                         CurrentDragState = DragState.Dragged;
 
-                                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.TutorialStart ||
+                                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting ||
                                             gameManager.CurrentGameStatus == twGameManager.GameStatus.Paused)
                                         {
                                             tutoPlayed = true;
@@ -299,7 +299,7 @@ public class twFingerDragSingle : MonoBehaviour {
                                     }
                                     else if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary || t.phase == TouchPhase.Began)
                                     {
-                                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.TutorialStart ||
+                                        if (gameManager.CurrentGameStatus == twGameManager.GameStatus.Starting ||
                                             gameManager.CurrentGameStatus == twGameManager.GameStatus.Paused)
                                         {
                                             StartDragging();

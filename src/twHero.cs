@@ -142,7 +142,7 @@ public class twHero : MonoBehaviour {
 	void IntBindSkill() {
 		twBindSkillItem tbs = _currenths.GetBindSkill ();
 		if (tbs != null) {
-			twBindInventory = tbs.twEquip(this);
+			twBindInventory = (twBindSkillItem)tbs.twEquip(this);
 			Singleton<twUIManager>.Instance.InGameHud.ResetSkillSlot ();
 		}
 		else 

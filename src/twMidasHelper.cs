@@ -89,7 +89,7 @@ public class twMidasHelper : MonoBehaviour
         PoolObject feedbackWand = PoolManager.GetPoolManager().FeedbackMidasWand.CallObject(e.transform.position);
         PoolManager.GetPoolManager().FeedbackMidasWand.ReCallObjectDelayed(feedbackWand,1.5f);
 
-        e.EnnemyHit(keepGameObject: false,keepLoot: true);
+        e.EnnemyHit(false, true);
 
         PoolObject feedback = PoolManager.GetPoolManager().FeedbackMidas.CallObject(twGameManager.GetGameManager().Hero.transform);
         feedback.GetComponent<Animator>().Play("Midas_new");

@@ -34,7 +34,7 @@ public class twOrbitalCollider : MonoBehaviour
     {
         if (col.GetComponent<Ennemy>() != null && col.GetComponent<Ennemy>().Killable)
         {
-            col.GetComponent<Ennemy>().EnnemyHit(keepGameObject: true,keepLoot: true);
+            col.GetComponent<Ennemy>().EnnemyHit(true, true);
             PoolObject fb = PoolManager.GetPoolManager().FeedbackHitNoPJ.CallObject(col.transform.position);
             fb.PlayAnimation("Feedback Hit - NoPJ");
             PoolManager.GetPoolManager().FeedbackHitNoPJ.ReCallObjectDelayed(fb,1);
@@ -44,7 +44,7 @@ public class twOrbitalCollider : MonoBehaviour
             PoolObject fb = PoolManager.GetPoolManager().FeedbackHitNoPJ.CallObject(col.transform.position);
             fb.PlayAnimation("Feedback Hit - NoPJ");
             PoolManager.GetPoolManager().FeedbackHitNoPJ.ReCallObjectDelayed(fb,1f);
-            col.GetComponent<Weakpoint>().Ennemy.EnnemyHit(keepGameObject: true,keepLoot: true);
+            col.GetComponent<Weakpoint>().Ennemy.EnnemyHit(true, true);
         }
     }
 }

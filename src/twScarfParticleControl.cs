@@ -60,7 +60,7 @@ public class twScarfParticleControl : MonoBehaviour {
 
 	void OnGameStateChanged(twGameManager.GameStatus newstate)
 	{
-		if (newstate == twGameManager.GameStatus.Paused || newstate == twGameManager.GameStatus.Loading || newstate == twGameManager.GameStatus.EndScore)
+		if (newstate == twGameManager.GameStatus.Paused || newstate == twGameManager.GameStatus.Starting || newstate == twGameManager.GameStatus.EndScore)
 		{
 			if (newstate == twGameManager.GameStatus.EndScore)
 			{

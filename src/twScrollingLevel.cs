@@ -147,7 +147,7 @@ public class twScrollingLevel : MonoBehaviour {
         }
         foreach (Pattern pattern in twGameManager.GetGameManager().GameStats.UnlockedPatterns) {
             if (pattern != null) {
-                if (pattern.AvailableIn == LevelElement.LevelList.ALL_LEVELS || pattern.AvailableIn == twGameManager.GetGameManager().ScrollingLevel.LevelElement.LevelName)
+                if (pattern.AvailableIn == LevelElement.LevelList.All || pattern.AvailableIn == twGameManager.GetGameManager().ScrollingLevel.LevelElement.LevelName)
                     if (pattern.unlockedBy == string.Empty || Singleton<twAchieveManager>.Instance.unlockedFeatures.Contains(pattern.unlockedBy)) {
                         if (!patternDictionary[pattern.type].ContainsKey(pattern.Difficulty)) {
                             patternDictionary[pattern.type].Add(pattern.Difficulty, new List<Pattern>());
@@ -362,7 +362,7 @@ public class twScrollingLevel : MonoBehaviour {
                     lastPatternFamillyGenerated = string.Empty;
                     pat = null;
                 } else if (pat != null
-                    && (pat.AvailableIn == LevelElement.LevelList.ALL_LEVELS || pat.AvailableIn == LevelName)
+                    && (pat.AvailableIn == LevelElement.LevelList.All || pat.AvailableIn == LevelName)
                     && twGameManager.GetGameManager().CurrentDifficulty >= pat.Difficulty) {
                     yield return null;
                     pat = Instantiate(pat);

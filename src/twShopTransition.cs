@@ -353,7 +353,7 @@ public class twShopTransition : Pattern {
 
             transitionDone = true;
             ShopTransitionCount++;
-            AchievementManager.instance.setProgress("ShopReached", 1);
+            twAchieveManager.instance.setProgress("ShopReached", 1);
             twDailyTasksManager.Instance.setProgress("_totalCastalreached", 1, TaskType.INCREMENTATION, Singleton<twUIManager>.Instance.InGameHud._showTaskTrack);
 
             PoolManager.GetPoolManager().InstantiatePoolsOverTime(twGameManager.GetGameManager().ScrollingLevel.LevelElement);

@@ -136,14 +136,14 @@ public class twTrackyArrowCollider : MonoBehaviour {
      
         if (col.GetComponent<Ennemy>() && col.GetComponent<Ennemy>().Killable)
         {
-            col.GetComponent<Ennemy>().EnnemyHit(ignoreIFrame: true);
+            col.GetComponent<Ennemy>().EnnemyHit(false, true);
             PlayHitEffect(transform.position);
             DisableArrow();
             SoundManager.GetSoundManager().PlayBowHitEnnemy();
         }
         else if (col.GetComponent<Weakpoint>() != null)
         {
-            col.GetComponent<Weakpoint>().Ennemy.EnnemyHit(ignoreIFrame: true);
+            col.GetComponent<Weakpoint>().Ennemy.EnnemyHit(false, true);
             PlayHitEffect(transform.position);
             DisableArrow();
             SoundManager.GetSoundManager().PlayBowHitEnnemy();

@@ -415,7 +415,7 @@ public partial class twUICanvasHighScore : twUICanvasBase
 
         hero.twCrystalCollected += theLastCollectedCrystal;
 
-        twDailyTasksManager.Instance.setProgress("_crystalcollected", hero.twCrystalCollected);
+        twDailyTasksManager.Instance.setProgress("_crystalcollected", hero.twCrystalCollected, TaskType.EVENEMENT);
 
         textGameRewardCount1.text = "+" + hero.twCrystalCollected;
 

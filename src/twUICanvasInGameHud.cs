@@ -370,7 +370,7 @@ public class twUICanvasInGameHud : twUICanvasBase {
 	{
 		base.Update();
 
-		if (twGameManager.GetGameManager() != null && twGameManager.GetGameManager().CurrentGameStatus == global::twGameManager.GameStatus.NotStarted) {
+		if (twGameManager.GetGameManager() != null && twGameManager.GetGameManager().CurrentGameStatus == global::twGameManager.GameStatus.Starting) {
 			InGameScore.text="0";
 			InGameCollectible.text="0";
 		}

@@ -185,6 +185,7 @@ public class twUIManager : Singleton<twUIManager>
 
 	void OnSingletonIitCompleted()
 	{
+		_gEvent.SingletonInited = true;
 		StartCoroutine (DisableAllCanvasProc ());
 	}
 
@@ -544,18 +545,18 @@ public class twUIManager : Singleton<twUIManager>
 		}
 	}
 
-	public void ShowTips(twUICanvasBase caller, bool bShowTitle,string Title,string content,bool bShowIcon ,string Icon, bool bShowBtn ,string btnText ,Action callback,TextAnchor txtAnchor = TextAnchor.MiddleCenter )
+	public void ShowTips(twUICanvasBase caller, bool bSubMsg,string title,string subMsg = "",bool bShowTombstone = false,string tombstonePath = "", bool bShowOkBtn = true,string textOkInfo = "",Action okFunc = null,TextAnchor infoAnchor = TextAnchor.MiddleCenter )
 	{
 		if (commonTipsDlg != null) {
-			commonTipsDlg.ShowTips(caller,bShowTitle,Title,content,bShowIcon,Icon,bShowBtn,btnText,callback,txtAnchor);
+			commonTipsDlg.ShowTips(caller,bSubMsg,title,subMsg,bShowTombstone,tombstonePath,bShowOkBtn,textOkInfo,okFunc,infoAnchor);
 			twUITweener.CanvasFadeIn(commonTipsDlg, null);
 		}
 	}
 
-	public void ShowTips(twUICanvasBase caller, bool bShowTitle,string Title,string content,bool bShowIcon ,string Icon, string btnOKText ,string btnCancelText , Action<bool> callback)
+	public void ShowTips(twUICanvasBase caller, bool bSubMsg,string title,string subMsg,bool bShowTombstone ,string tombstonePath, string textOkInfo ,string textCancelInfo , Action<bool> okFunc)
 	{
 		if (commonTipsDlg != null) {
-			commonTipsDlg.ShowTips(caller,bShowTitle,Title,content,bShowIcon,Icon,btnOKText,btnCancelText,callback);
+			commonTipsDlg.ShowTips(caller,bSubMsg,title,subMsg,bShowTombstone,tombstonePath,textOkInfo,textCancelInfo,okFunc);
 			twUITweener.CanvasFadeIn(commonTipsDlg, null);
 		}
 		

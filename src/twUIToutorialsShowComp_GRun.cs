@@ -165,7 +165,7 @@ public class twUIToutorialsShowComp_GRun : MonoBehaviour
             toutImg.rectTransform.position = selfrect.position + vtImgTipsOffset;
             // Moving-arrow icons also get SetImageRect, which is called after the icon has been
             // moved.
-            if (toutorailset._show.IconType == ToutorialIconType.iMove)
+            if (toutorailset._show.IconType == ToutIngameIcontype.iMove)
             {
                 twUIImgDynamicArrowEffect dscript = toutImg.GetComponent<twUIImgDynamicArrowEffect>();
                 dscript.SetImageRect();

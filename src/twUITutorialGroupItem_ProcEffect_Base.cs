@@ -31,7 +31,7 @@ public class twUITutorialGroupItem_ProcEffect_Base : MonoBehaviour
         }
     }
 
-    public virtual void StartEffect(System.Action _callback)
+    public virtual void StartEffect(System.Action _callback = null)
     {
         _completedcallback = _callback;
     }

@@ -57,7 +57,7 @@ public class twUIWidgtVirtualPack : twUIWidgtsBase
 		{
 			IAPVirtualCurrencyItem curpack = _curPack as IAPVirtualCurrencyItem;
             //First buy award
-            if (curpack.bundleTag == ConstPurcahsUnit_Virtual.VirtualTag.COMBO_X2_DIAMONDS)
+            if (curpack.bundleTag == ConstPurcahsUnit_Pack.PackTag.DOUBLE_CION_PACK)
             {
                 twAnalyticsManager.AnalyticsEvent(twAnalyticsTag.AVALUE_1, new Dictionary<string, object>() { { "Shop_DoubleCrystalClick", "1" } });
                 twGameProgress.SetBool(curpack.bundleTag.ToString(), true);
@@ -87,7 +87,7 @@ public class twUIWidgtVirtualPack : twUIWidgtsBase
             if (_curPack.GetType() == typeof(IAPVirtualCurrencyItem))
             {
                 IAPVirtualCurrencyItem curpack = _curPack as IAPVirtualCurrencyItem;
-                if (curpack.bundleTag == ConstPurcahsUnit_Virtual.VirtualTag.COMBO_X2_DIAMONDS)
+                if (curpack.bundleTag == ConstPurcahsUnit_Pack.PackTag.DOUBLE_CION_PACK)
                 {
                     bool isbuy = twGameProgress.GetBool(curpack.bundleTag.ToString(), false);
                     if (isbuy)

@@ -1,0 +1,6 @@
+// The store IAPManager.Init binds to.
+public enum IAPType
+{
+	IOS,
+	ANDROID,
+}

@@ -1,0 +1,6 @@
+// What just happened to a scarf in the scarf list, for the sound it plays.
+public enum twScarfState
+{
+	Puton,
+	BuySuccessful
+}

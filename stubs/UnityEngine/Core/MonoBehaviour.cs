@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine: UnityEngine.MonoBehaviour (coroutines, Invoke).
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null)
+			{
+				Debug.LogError("StartCoroutine: routine is null");
+				return null;
+			}
+			if (m_Destroyed || (object)m_GameObject == null || !m_GameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			return EngineCore.StartCoroutine(this, routine);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			EngineCore.StopCoroutines(this, routine, null);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			EngineCore.StopCoroutines(this, null, routine);
+		}
+
+		public void StopAllCoroutines()
+		{
+			EngineCore.StopCoroutines(this, null, null);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			EngineCore.AddInvoke(this, methodName, time);
+		}
+
+		public static void print(object message)
+		{
+			Debug.Log(message == null ? "Null" : message.ToString());
+		}
+	}
+}

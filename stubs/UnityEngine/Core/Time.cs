@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine: UnityEngine.Time (frame clock advanced by EngineHost.Step; fixed clock inside FixedUpdate).
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static double s_Time;
+		internal static double s_FixedTime;
+		internal static float s_DeltaTime;
+		internal static float s_FixedDeltaTime = 0.02f;
+		internal static int s_FrameCount;
+		internal static bool s_InFixedStep;
+		internal static Stopwatch s_Clock = Stopwatch.StartNew();
+
+		public static float time { get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); } }
+
+		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
+
+		public static float fixedDeltaTime
+		{
+			get { return s_FixedDeltaTime; }
+			set { s_FixedDeltaTime = value; }
+		}
+
+		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
+
+		public static int frameCount { get { return s_FrameCount; } }
+
+		internal static void Reset()
+		{
+			s_Time = 0;
+			s_FixedTime = 0;
+			s_DeltaTime = 0f;
+			s_FixedDeltaTime = 0.02f;
+			s_FrameCount = 0;
+			s_InFixedStep = false;
+			s_Clock = Stopwatch.StartNew();
+		}
+	}
+}

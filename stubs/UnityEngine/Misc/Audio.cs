@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine: AudioSource, AudioClip and AudioListener; no sound is made, each keeps its state.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		public float length { get; internal set; }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		[NonSerialized] bool m_Playing;
+		[NonSerialized] bool m_Paused;
+		[NonSerialized] float m_StartTime;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+
+		// A clip plays for its length (looping ones until stopped).
+		public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Time.time - m_StartTime < clip.length);
+
+		public void Play()
+		{
+			m_Playing = true;
+			m_Paused = false;
+			m_StartTime = Time.time;
+		}
+
+		public void Stop()
+		{
+			m_Playing = false;
+			m_Paused = false;
+		}
+
+		public void Pause() { m_Paused = true; }
+
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: UnityEngine.UI.LayoutElement; it keeps its preferred size (no layout pass runs).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class LayoutElement : UIBehaviour
+	{
+		public virtual float preferredWidth { get; set; } = -1f;
+		public virtual float preferredHeight { get; set; } = -1f;
+	}
+}
