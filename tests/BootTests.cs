@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 1, 12 and 16: the start, the settings, and what is kept between starts.
+public class BootTests
+{
+	[Fact]
+	public void TheStartReachesTheMainMenuShowingTheWallet() => Isolated.Run(Boot);
+
+	static void Boot()
+	{
+		Program.Boot();
+		Assert.Equal("UGUITEST", Application.loadedLevelName);
+		Assert.True(Play.Shown(twUICanvasTag.MainMenuHud));
+		Assert.True(Play.Shown(twUICanvasTag.MainMenuStaticHud));
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal, 123);
+		Play.Do("run 3");
+		Text count = (Text)twUICanvasBase.GetCanvasByTag(twUICanvasTag.MainMenuStaticHud).FindComponent(typeof(Text), "CollectibleCount");
+		Assert.Equal("123", count.text);
+	}
+
+	[Fact]
+	public void ProgressAndSettingsAreReadBackAtTheNextStart()
+	{
+		string save = Isolated.NewSaveFolder();
+		Isolated.Run(FirstStart, save);
+		Isolated.Run(SecondStart, save);
+	}
+
+	static void FirstStart()
+	{
+		Program.Boot();
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 7);
+		Play.Do("run 3");
+		twGameManager.GetGameManager().GameStats.SubmitMaxScore(500);
+		twGameManager.GetGameManager().GameStats.SubmitMaxScore(200);
+		twGameManager.GetGameManager().GameStats.SaveGameStat();
+		Play.Click("MainMenuStaticHud", "btnSystem");
+		Assert.True(Play.Shown(twUICanvasTag.Dlg_Settings));
+		Play.Click("Dlg_Settings", "btnMusic");
+		Assert.False(SoundManager.GetSoundManager().MusicOn);
+	}
+
+	static void SecondStart()
+	{
+		Program.Boot();
+		Assert.Equal(7, Play.Diamonds);
+		Assert.Equal(500, twGameManager.GetGameManager().GameStats.GlobalMaxScore);
+		Assert.False(SoundManager.GetSoundManager().MusicOn);
+	}
+}
