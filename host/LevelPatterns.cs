@@ -277,8 +277,7 @@ public static partial class Level
 	}
 
 	static GameObject PlainCoin() => CoinPrefab("Coin", Coin.CoinType.TO_BE_DETERMINED, 1);
-	static GameObject PoolDiamond() => CoinPrefab("Diamond", Coin.CoinType.DIAMOND, 1, 30f);
-	static GameObject Gem() => CoinPrefab("Gem", Coin.CoinType.DIAMOND, 1);
+	static GameObject Diamond() => CoinPrefab("Diamond", Coin.CoinType.DIAMOND, 1, 30f);	// a pooled one turns to a coin at 70%
 	static GameObject Crystal() => CoinPrefab("Crystal", Coin.CoinType.CRYSTAL, 5);
 	static GameObject SoulStone() => CoinPrefab("SoulStone", Coin.CoinType.SOULSTONE, 1);
 
@@ -293,7 +292,7 @@ public static partial class Level
 			number.gameObject.AddComponent<Animator>();
 			Chest chest = breakable ? go.AddComponent<ChestDestructible>() : go.AddComponent<Chest>();
 			chest.PrefabCoin = PlainCoin();
-			chest.PrefabDiamond = Gem();
+			chest.PrefabDiamond = Diamond();
 			chest.PrefabSoulStone = SoulStone();
 			chest.ChiffreObject = number.gameObject;
 			chest.ChiffreAnimator = number.GetComponent<Animator>();
@@ -342,7 +341,7 @@ public static partial class Level
 					ShopItem<twGodMidas>("ShopItem_GodMidas", m =>
 					{
 						m.CrystalPrefab = Crystal();
-						m.DiamondPrefab = Gem();
+						m.DiamondPrefab = Diamond();
 						m.SoulStonePrefab = SoulStone();
 					})
 				};
@@ -380,7 +379,7 @@ public static partial class Level
 	// The popup of a bought item: its name and picture, on the UI canvas.
 	static GameObject FeedbackPopUp()
 	{
-		GameObject go = Prefab("FeedbackPopUp", null, typeof(Canvas), typeof(GraphicRaycaster), typeof(Animator));
+		GameObject go = Prefab("FeedbackPopUp", null, typeof(Canvas), typeof(GraphicRaycaster));
 		go.Add<FeedbackCanvas>(f =>
 		{
 			f.Image = Prefab("Image", go, typeof(Image)).GetComponent<Image>();

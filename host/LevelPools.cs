@@ -26,7 +26,7 @@ public static partial class Level
 			pm.ScoreUIFeedbackSlashing = Pool(go, ScorePopup("ScoreUIFeedbackSlashing"));
 			pm.twVirualCurrencyFeedback = Pool(go, CurrencyPopup());
 			pm.PrefabCoin = PlainCoin();
-			pm.PrefabDiamond = PoolDiamond();
+			pm.PrefabDiamond = Diamond();
 		});
 	}
 

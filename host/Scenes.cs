@@ -54,7 +54,7 @@ public static class Scenes
 		Make<UICheatWindow>("UICheatWindow");
 		Make<BwsManager>("BwsManager");
 		Make<RewardSpawner>("RewardSpawner");
-		Make<PatternManager>("PatternManager").patternPacks = new List<PatternPack>();
+		Make<PatternManager>("PatternManager").patternPacks = Level.PatternPacks();
 
 		HeroInfoSet info = Make<HeroInfoSet>("HeroInfoSet");
 		info.LevelData = new List<TextAsset>();

@@ -265,6 +265,7 @@ public class twUICanvasGetHero : twUICanvasBase
 
     void UnlockRole()
     {
+        Singleton<HeroStateManager>.instance.CurrentShowHeroUnlocked = true;
 
 
 

@@ -1,0 +1,69 @@
+using GameDefine;
+using UnityEngine;
+using Xunit;
+
+// Jobs 2 to 5: a run, pause and resume, death and revive, the end of a run.
+public class RunTests
+{
+	static twGameManager Game => twGameManager.GetGameManager();
+
+	static Vector3 HeroOnScreen => Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
+
+	// Starts a run from the main menu and puts a finger on the hero.
+	static void StartRunAndHoldTheHero(bool tutorialDone = false)
+	{
+		Program.Boot();
+		if (tutorialDone)
+			twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		Play.Click("MainMenuHud", "btnStartGame");
+		Play.Do("run 2");
+		Assert.Equal("LevelForest", Application.loadedLevelName);
+		Assert.Equal(twGameManager.GameStatus.Starting, Game.CurrentGameStatus);
+		Vector3 hero = HeroOnScreen;
+		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
+		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
+	}
+
+	[Fact]
+	public void DraggingTheHeroClimbsAndReleasingPausesUntilTouchedAgain() => Isolated.Run(ClimbAndPause);
+
+	static void ClimbAndPause()
+	{
+		StartRunAndHoldTheHero();
+		float cameraStart = Camera.main.transform.position.y;
+		Play.Do("run 3");
+		Assert.Equal(twGameManager.GameStatus.Playing, Game.CurrentGameStatus);
+		Assert.True(Camera.main.transform.position.y > cameraStart);
+
+		Vector3 hero = HeroOnScreen;
+		Play.Do($"touch {hero.x:0} {hero.y:0} Ended");
+		Play.Do("run 1");
+		Assert.Equal(twGameManager.GameStatus.Paused, Game.CurrentGameStatus);
+		Assert.True(Play.Shown(twUICanvasTag.Pausing));
+
+		hero = HeroOnScreen;
+		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
+		Play.Do($"touch {hero.x:0} {hero.y + 10:0} Moved");
+		Assert.Equal(twGameManager.GameStatus.Playing, Game.CurrentGameStatus);
+	}
+
+	[Fact]
+	public void DeathShowsTheEndScreenAndDiamondsBuyARevive() => Isolated.Run(DeathAndRevive);
+
+	static void DeathAndRevive()
+	{
+		StartRunAndHoldTheHero(tutorialDone: true);
+		Play.Do("run 1");
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 50);
+		Play.Do("run 3");
+		Game.Hero.HeroHit(Game.Hero.CurrentHp);
+		Play.Do("run 2");
+		Assert.True(Play.Shown(twUICanvasTag.EndGame));
+
+		int diamonds = Play.Diamonds;
+		Play.Click("EndGame", "btnContinueDiamond");
+		Play.Do("run 1");
+		Assert.True(Play.Diamonds < diamonds);
+		Assert.True(Game.Hero.CurrentHp > 0);
+	}
+}
