@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Time (frame clock advanced by EngineHost.Step; fixed clock inside FixedUpdate).
-using System.Diagnostics;
+// The frames are this engine's real time too: realtimeSinceStartup follows the frame clock (there is no time scale).
 
 namespace UnityEngine
 {
@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal static float s_FixedDeltaTime = 0.02f;
 		internal static int s_FrameCount;
 		internal static bool s_InFixedStep;
-		internal static Stopwatch s_Clock = Stopwatch.StartNew();
 
 		public static float time { get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); } }
 
@@ -23,7 +22,7 @@ namespace UnityEngine
 			set { s_FixedDeltaTime = value; }
 		}
 
-		public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
+		public static float realtimeSinceStartup { get { return (float)s_Time; } }
 
 		public static int frameCount { get { return s_FrameCount; } }
 
@@ -35,7 +34,6 @@ namespace UnityEngine
 			s_FixedDeltaTime = 0.02f;
 			s_FrameCount = 0;
 			s_InFixedStep = false;
-			s_Clock = Stopwatch.StartNew();
 		}
 	}
 }
