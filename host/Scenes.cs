@@ -104,6 +104,7 @@ public static class Scenes
 		Make<twAnalyticsManager>("twAnalyticsManager");
 		Make<AdsManager>("AdsManager");
 		Make<IAPManager>("IAPManager");
+		Make<RedeemCodeService>("RedeemCodeService");
 		Make<twLoadMainMenu>("twLoadMainMenu");
 	}
 

@@ -36,8 +36,8 @@ public static class Isolated
 		Context context = new Context();
 		try
 		{
-			Assembly tests = context.LoadFromAssemblyPath(typeof(Isolated).Assembly.Location);
-			MethodInfo method = tests.GetType(body.Method.DeclaringType.FullName)
+			Assembly assembly = context.LoadFromAssemblyPath(body.Method.DeclaringType.Assembly.Location);
+			MethodInfo method = assembly.GetType(body.Method.DeclaringType.FullName)
 				.GetMethod(body.Method.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 			using (context.EnterContextualReflection())
 				method.Invoke(null, null);

@@ -119,4 +119,37 @@ public class PurchaseAndAdTests
 		Assert.Equal(190, Play.Diamonds);
 		Assert.False(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
 	}
+
+	[Fact]
+	public void AGiftPackRefusedByBillingGivesNothingAndAPaidOneGivesItsGoods()
+	{
+		string save = Isolated.NewSaveFolder();
+		Isolated.Run(FinishTheTutorial, save);
+		Isolated.Run(BuyTheTeHuiPack, save);
+	}
+
+	static void FinishTheTutorial()
+	{
+		Program.Boot();
+		GameDefine.twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		Play.Do("run 0.5");
+	}
+
+	static void BuyTheTeHuiPack()
+	{
+		Program.Boot();
+		Play.Click("MainMenuHud", "btnLibaoTeHui");
+		Assert.True(Play.Shown(twUICanvasTag.Dlg_libaoTeHui));
+		Play.Do("run 1.5");
+		Play.Click("Dlg_libaoTeHui", "btnPurchas");
+		Play.Do("run 3");
+		Assert.Equal(0, Play.Diamonds);
+		Assert.False(twGameProgress.GetHeroUnlocked(10003));
+
+		Services.Billing.Answer = id => "SUCCEED";
+		Play.Click("Dlg_libaoTeHui", "btnPurchas");
+		Play.Do("run 3");
+		Assert.Equal(99, Play.Diamonds);
+		Assert.True(twGameProgress.GetHeroUnlocked(10003));
+	}
 }

@@ -1,0 +1,221 @@
+using GameDefine;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Linq;
+using Xunit;
+
+// Jobs 5, 6, 7, 9 and 10: the end of a run, heroes, scarves, daily tasks and achievements.
+public class MenuJobsTests
+{
+	static twGameManager Game => twGameManager.GetGameManager();
+	static HeroStateManager Heroes => Singleton<HeroStateManager>.instance;
+	static ScarfManager Scarves => Singleton<ScarfManager>.instance;
+	static twDailyTasksManager Tasks => twDailyTasksManager.Instance;
+
+	// Puts a finger on the hero of the run started, and climbs a little.
+	static void HoldTheHero()
+	{
+		Vector3 hero = Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
+		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
+		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
+		Play.Do("run 3");
+	}
+
+	// A run from the main menu, the tutorial level already done.
+	static void StartRun()
+	{
+		Program.Boot();
+		twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		Play.Click("MainMenuHud", "btnStartGame");
+		Play.Do("run 2");
+		HoldTheHero();
+	}
+
+	// The hero dies and the player closes the end screen: the high score screen.
+	static void DieAndClose()
+	{
+		Game.Hero.HeroHit(Game.Hero.CurrentHp);
+		Play.Do("run 2");
+		Play.Click("EndGame", "btnClose");
+		Play.Do("run 2");
+		Assert.True(Play.Shown(twUICanvasTag.HighScore));
+	}
+
+	// Clicks the named button inside the first list item of the canvas that matches, as the start clicks a canvas button.
+	static void ClickIn<T>(twUICanvasTag canvas, System.Func<T, bool> match, string button) where T : Component
+	{
+		foreach (T item in twUICanvasBase.GetCanvasByTag(canvas).GetComponentsInChildren<T>())
+			if (match(item))
+				foreach (Button b in item.GetComponentsInChildren<Button>())
+					if (b.gameObject.name == button)
+					{
+						Assert.True(b.gameObject.activeInHierarchy, button + " is not active");
+						EngineHost.Click(b.gameObject);
+						EngineHost.Step();
+						return;
+					}
+		Assert.Fail("no " + button + " on " + canvas);
+	}
+
+	[Fact]
+	public void TheEndOfARunKeepsTheBestScorePaysTheCrystalsAndReturnsToTheMenu() => Isolated.Run(EndOfRun);
+
+	static void EndOfRun()
+	{
+		StartRun();
+		Game.GameStats.SubmitMaxScore(1000000);
+		Game.Hero.twCrystalCollected += 40;
+		int crystals = Play.Crystals;
+		DieAndClose();
+		Assert.Equal(1000000, Game.GameStats.GlobalMaxScore);
+		Assert.True(Game.Hero.twCrystalCollected >= 40);
+		Assert.Equal(crystals + Game.Hero.twCrystalCollected, Play.Crystals);
+
+		Play.Click("HighScore", "BtnReturn");
+		Play.Do("run 3");
+		Assert.Equal(twGameManager.GameStatus.Menu, Game.CurrentGameStatus);
+		Assert.True(Play.Shown(twUICanvasTag.MainMenuHud));
+		Assert.False(Play.Shown(twUICanvasTag.HighScore));
+	}
+
+	[Fact]
+	public void AHeroBoughtWithCrystalsStaysUnlockedAfterARestartAndLevelsUp()
+	{
+		string save = Isolated.NewSaveFolder();
+		Isolated.Run(BuyAndUpgradeHero, save);
+		Isolated.Run(BoughtHeroKept, save);
+	}
+
+	static void BuyAndUpgradeHero()
+	{
+		Program.Boot();
+		Play.Click("MainMenuHud", "btnToRight");
+		Play.Do("run 2");
+		Assert.Equal(HeroStateIndex.Hero10002, Heroes.CurrentShowHeroIndex);
+		Assert.False(Heroes.CurrentShowHeroUnlocked);
+
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal, 5000);
+		Play.Click("MainMenuHud", "btnGetHero");
+		Play.Do("run 1");
+		Play.Click("GetHero", "btnOK");
+		Play.Do("run 1");
+		Assert.True(Heroes.GetHeroUnlocked(HeroStateIndex.Hero10002));
+		Assert.Equal(2000, Play.Crystals);
+		Play.Click("Tips", "btnOK");
+		Play.Do("run 1");
+
+		Play.Click("MainMenuHud", "btnUpgradeHero");
+		Play.Do("run 1");
+		Play.Click("HeroUpgrade", "btnUpgrade");
+		Play.Do("run 1");
+		Assert.Equal(1, Heroes.GetHeroLevel(HeroStateIndex.Hero10002));
+		Assert.Equal(1700, Play.Crystals);
+	}
+
+	static void BoughtHeroKept()
+	{
+		Program.Boot();
+		Assert.True(Heroes.GetHeroUnlocked(HeroStateIndex.Hero10002));
+		Assert.Equal(1, Heroes.GetHeroLevel(HeroStateIndex.Hero10002));
+		Assert.Equal(1700, Play.Crystals);
+	}
+
+	[Fact]
+	public void AScarfIsBoughtWithCrystalsAndPutOnButNotWithoutTheDiamonds() => Isolated.Run(BuyScarf);
+
+	static void BuyScarf()
+	{
+		Program.Boot();
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal, 6000);
+		Play.Click("MainMenuHud", "btnGetScarf");
+		Play.Do("run 1");
+		Assert.True(Play.Shown(twUICanvasTag.ShowScarf));
+
+		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10002, "btnScarfToBuy");
+		Play.Do("run 1");
+		Assert.True(Scarves.IsScarfUnlocked(10002));
+		Assert.Equal(1000, Play.Crystals);
+		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10002, "btnScarfToUse");
+		Play.Do("run 1");
+		Assert.Equal(10002, Scarves.GetCurrentActiveScarf());
+
+		// 150 diamonds, none in the wallet: the fast purchase, the scarf stays locked
+		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10003, "btnScarfToBuy");
+		Play.Do("run 1");
+		Assert.False(Scarves.IsScarfUnlocked(10003));
+		Assert.True(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
+		Assert.Equal(10002, Scarves.GetCurrentActiveScarf());
+	}
+
+	// What the end of the run should add of a currency: the hero's take and the rewards of the tasks completed in the run.
+	static int Owed(VirtualCurrency.CurrencyType type, int heroTake)
+	{
+		int owed = heroTake;
+		foreach (DailyTasksRecord done in Tasks.currentGameTaskCompletes)
+			owed += done.rewardes.TryGetValue(type, out int n) ? n : 0;
+		return owed;
+	}
+
+	[Fact]
+	public void ADailyTaskCompletedInARunIsPaidAtItsEndOnce() => Isolated.Run(DailyTaskPaidOnce);
+
+	static void DailyTaskPaidOnce()
+	{
+		StartRun();
+		DailyTasksRecord task = Tasks.trackedDailyTask[0];
+		Tasks.setProgress(task.TaskGroup, task.Count, TaskType.INCREMENTATION, Singleton<twUIManager>.Instance.InGameHud._showTaskTrack);
+		Assert.DoesNotContain(task, Tasks.trackedDailyTask);
+		int crystals = Play.Crystals, diamonds = Play.Diamonds;
+		DieAndClose();
+		Assert.Contains(task, Tasks.currentGameTaskCompletes);
+		Assert.Equal(crystals + Owed(VirtualCurrency.CurrencyType.Crystal, Game.Hero.twCrystalCollected), Play.Crystals);
+		Assert.Equal(diamonds + Owed(VirtualCurrency.CurrencyType.Diamond, Game.Hero.DiamondCollected), Play.Diamonds);
+
+		// the next run does not pay it again
+		Play.Click("HighScore", "BtnRetry");
+		Play.Do("run 3");
+		HoldTheHero();
+		crystals = Play.Crystals; diamonds = Play.Diamonds;
+		DieAndClose();
+		Assert.DoesNotContain(task, Tasks.currentGameTaskCompletes);
+		Assert.Equal(crystals + Owed(VirtualCurrency.CurrencyType.Crystal, Game.Hero.twCrystalCollected), Play.Crystals);
+		Assert.Equal(diamonds + Owed(VirtualCurrency.CurrencyType.Diamond, Game.Hero.DiamondCollected), Play.Diamonds);
+
+		// the task list of the TaskNAchieve canvas shows the tasks still tracked, not the one done
+		Play.Click("HighScore", "BtnReturn");
+		Play.Do("run 3");
+		Play.Click("MainMenuHud", "btnTaskNAchievement");
+		Play.Do("run 1");
+		Play.Click("MainMenuStaticHud", "btnTask");
+		Play.Do("run 1");
+		DailyTasksItem[] rows = twUICanvasBase.GetCanvasByTag(twUICanvasTag.TaskNAchieve).GetComponentsInChildren<DailyTasksItem>();
+		Assert.Equal(Tasks.trackedDailyTask.Count, rows.Length);
+		Assert.DoesNotContain(rows, r => r.txtName.text == task.Name);
+	}
+
+	[Fact]
+	public void AnAchievementRewardIsClaimedOnceForDiamonds() => Isolated.Run(ClaimAchievement);
+
+	static void ClaimAchievement()
+	{
+		Program.Boot();
+		Singleton<twAchieveManager>.Instance.setProgress("EnemiesKilled", 20);
+		Play.Click("MainMenuHud", "btnTaskNAchievement");
+		Play.Do("run 1");
+		Play.Click("MainMenuStaticHud", "btnAchievement");
+		Play.Do("run 1");
+		Achievement ach = Singleton<twAchieveManager>.Instance.trackedAch.Find(a => a.conditionID == "EnemiesKilled");
+		string[] titles = Singleton<twAchieveManager>.Instance.twAchieveRecord.Find(r => r._achieve == ach)._titles;
+		System.Func<twUIWidgtsAchiveItem, bool> item = i => titles.Contains(i.GetComponentsInChildren<Text>().First(t => t.gameObject.name == "ItemName").text);
+
+		ClickIn(twUICanvasTag.TaskNAchieve, item, "BtnGetReward");
+		Play.Do("run 3");
+		Assert.Equal(1, ach.currentLevel);
+		int diamonds = Play.Diamonds;
+		Assert.Equal(Singleton<twIAPManager>.Instance.GetIAPItemInfo("DIAMOND_MEDIUM_REWARD_PACK").rewardvalue, diamonds);
+		ClickIn(twUICanvasTag.TaskNAchieve, item, "BtnGetReward");
+		Play.Do("run 3");
+		Assert.Equal(diamonds, Play.Diamonds);
+		Assert.Equal(1, ach.currentLevel);
+	}
+}
