@@ -250,6 +250,7 @@ public class twGameManager : MonoBehaviour {
 		if (gameManagerHook == null) {
 			gameManagerHook = this;
 			DontDestroyOnLoad(gameObject);
+			_gEvent.OnPalyVideoLoaded += OnPalyVideoLoaded;
 		} else {
 			Destroy(gameObject);
 		}
@@ -309,6 +310,11 @@ public class twGameManager : MonoBehaviour {
 
 	void OnHideUnity(bool isGameShown){
 		Debug.Log ("Is game showing? " + isGameShown);
+	}
+
+	// an ad is shown: the menu music fades out
+	void OnPalyVideoLoaded() {
+		muteMusic = true;
 	}
 
 	void FixedUpdate()

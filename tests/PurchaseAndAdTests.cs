@@ -44,11 +44,13 @@ public class PurchaseAndAdTests
 	{
 		_gVariable.PLATFORM_TYPE = 1;
 		Program.Boot();
+		Assert.True(SoundManager.GetSoundManager().MusicSource.volume > 0);
 		Play.Click("MainMenuHud", "BtnTimeRemain");
 		Play.Do("run 1");
 		int crystals = Play.Crystals;
 		Assert.True(crystals > 0);
 		Assert.Contains("恭喜您获得", TipsText);
+		Assert.Equal(0, SoundManager.GetSoundManager().MusicSource.volume);		// the menu music fades out for the ad
 
 		Play.Click("Tips", "btnOK");
 		Play.Do("run 1");
