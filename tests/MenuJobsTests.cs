@@ -12,23 +12,11 @@ public class MenuJobsTests
 	static ScarfManager Scarves => Singleton<ScarfManager>.instance;
 	static twDailyTasksManager Tasks => twDailyTasksManager.Instance;
 
-	// Puts a finger on the hero of the run started, and climbs a little.
-	static void HoldTheHero()
-	{
-		Vector3 hero = Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
-		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
-		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
-		Play.Do("run 3");
-	}
-
 	// A run from the main menu, the tutorial level already done.
 	static void StartRun()
 	{
-		Program.Boot();
-		twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
-		Play.Click("MainMenuHud", "btnStartGame");
-		Play.Do("run 2");
-		HoldTheHero();
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
+		Play.Do("run 3");
 	}
 
 	// The hero dies and the player closes the end screen: the high score screen.
@@ -174,7 +162,8 @@ public class MenuJobsTests
 		// the next run does not pay it again
 		Play.Click("HighScore", "BtnRetry");
 		Play.Do("run 3");
-		HoldTheHero();
+		Play.HoldTheHero();
+		Play.Do("run 3");
 		crystals = Play.Crystals; diamonds = Play.Diamonds;
 		DieAndClose();
 		Assert.DoesNotContain(task, Tasks.currentGameTaskCompletes);

@@ -1,3 +1,4 @@
+using GameDefine;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,25 @@ public static class Play
 		string state = Program.Command("click " + canvas + " " + button);
 		Assert.DoesNotContain("button", state.Split('|')[0]);
 		return state;
+	}
+
+	// Puts a finger on the hero of the run started, and climbs a little.
+	public static void HoldTheHero()
+	{
+		Vector3 hero = Camera.main.WorldToScreenPoint(twGameManager.GetGameManager().Hero.transform.position);
+		Do($"touch {hero.x:0} {hero.y:0} Began");
+		Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
+	}
+
+	// Starts a run from the main menu (the tutorial level until it is completed) and puts a finger on the hero.
+	public static void StartRunAndHoldTheHero(bool tutorialDone)
+	{
+		Program.Boot();
+		if (tutorialDone)
+			twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		Click("MainMenuHud", "btnStartGame");
+		Do("run 2");
+		HoldTheHero();
 	}
 
 	public static bool Shown(twUICanvasTag tag)

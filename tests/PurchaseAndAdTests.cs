@@ -67,13 +67,7 @@ public class PurchaseAndAdTests
 	static void ReviveByVideo()
 	{
 		_gVariable.PLATFORM_TYPE = 1;
-		Program.Boot();
-		twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
-		Play.Click("MainMenuHud", "btnStartGame");
-		Play.Do("run 2");
-		Vector3 hero = Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
-		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
-		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
 		Play.Do("run 2");
 		Game.Hero.HeroHit(Game.Hero.CurrentHp);
 		Play.Do("run 2");

@@ -1,4 +1,3 @@
-using GameDefine;
 using UnityEngine;
 using Xunit;
 
@@ -9,27 +8,13 @@ public class RunTests
 
 	static Vector3 HeroOnScreen => Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
 
-	// Starts a run from the main menu and puts a finger on the hero.
-	static void StartRunAndHoldTheHero(bool tutorialDone = false)
-	{
-		Program.Boot();
-		if (tutorialDone)
-			twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
-		Play.Click("MainMenuHud", "btnStartGame");
-		Play.Do("run 2");
-		Assert.Equal("LevelForest", Application.loadedLevelName);
-		Assert.Equal(twGameManager.GameStatus.Starting, Game.CurrentGameStatus);
-		Vector3 hero = HeroOnScreen;
-		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
-		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
-	}
-
 	[Fact]
 	public void DraggingTheHeroClimbsAndReleasingPausesUntilTouchedAgain() => Isolated.Run(ClimbAndPause);
 
 	static void ClimbAndPause()
 	{
-		StartRunAndHoldTheHero();
+		Play.StartRunAndHoldTheHero(tutorialDone: false);
+		Assert.Equal("LevelForest", Application.loadedLevelName);
 		float cameraStart = Camera.main.transform.position.y;
 		Play.Do("run 3");
 		Assert.Equal(twGameManager.GameStatus.Playing, Game.CurrentGameStatus);
@@ -52,7 +37,7 @@ public class RunTests
 
 	static void DeathAndRevive()
 	{
-		StartRunAndHoldTheHero(tutorialDone: true);
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
 		Play.Do("run 1");
 		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 50);
 		Play.Do("run 3");

@@ -10,19 +10,6 @@ public class TutorialAndRulesTests
 {
 	static twGameManager Game => twGameManager.GetGameManager();
 
-	// Starts a run from the main menu (the tutorial level until it is completed) and puts a finger on the hero.
-	static void StartRunAndHoldTheHero(bool tutorialDone)
-	{
-		Program.Boot();
-		if (tutorialDone)
-			twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
-		Play.Click("MainMenuHud", "btnStartGame");
-		Play.Do("run 2");
-		Vector3 hero = Camera.main.WorldToScreenPoint(Game.Hero.transform.position);
-		Play.Do($"touch {hero.x:0} {hero.y:0} Began");
-		Play.Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
-	}
-
 	[Fact]
 	public void TheSignInRewardIsClaimedOnceACalendarDay() => Isolated.Run(SignIn);
 
@@ -61,7 +48,7 @@ public class TutorialAndRulesTests
 
 	static void TutorialLevel()
 	{
-		StartRunAndHoldTheHero(tutorialDone: false);
+		Play.StartRunAndHoldTheHero(tutorialDone: false);
 		twScrollingLevelTuto level = Assert.IsType<twScrollingLevelTuto>(Game.ScrollingLevel);
 		TutoInstruction box = Singleton<twUIManager>.Instance.InGameTutoInstruction;
 		for (int i = 0; i < 40 && !box.ValidateMark.activeSelf; i++)
@@ -78,7 +65,7 @@ public class TutorialAndRulesTests
 
 	static void WeakpointHit()
 	{
-		StartRunAndHoldTheHero(tutorialDone: true);
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
 		Play.Do("run 1");
 		Assert.Equal(twGameManager.GameStatus.Playing, Game.CurrentGameStatus);
 		// an alternating enemy from the level's pool, put with its weak point on the hero while its spikes are in
