@@ -124,6 +124,7 @@ namespace UnityEngine
 			}
 		}
 
+		// The fields that are copied, of a component or a plain class or struct: the engine's all, the game's serialized ones.
 		static FieldInfo[] FieldsOf(Type type)
 		{
 			FieldInfo[] fields;
@@ -237,7 +238,7 @@ namespace UnityEngine
 				return null;
 			}
 			object copy = NewInstance(t);
-			CopyPlainFields(value, copy, map, depth + 1);
+			CopyFieldsOf(value, copy, map, depth + 1);
 			return copy;
 		}
 
@@ -253,7 +254,7 @@ namespace UnityEngine
 			if (declared.IsClass && IsSerializableType(declared, false) && depth < MaxDepth)
 			{
 				object copy = NewInstance(declared);
-				foreach (FieldInfo f in PlainFields(declared))
+				foreach (FieldInfo f in FieldsOf(declared))
 				{
 					if (f.GetValue(copy) != null) continue;
 					object v = f.DeclaringType.Assembly == s_EngineAssembly ? null : DefaultFor(f.FieldType, depth + 1);
@@ -276,35 +277,14 @@ namespace UnityEngine
 			return RuntimeHelpers.GetUninitializedObject(t);
 		}
 
-		static void CopyPlainFields(object src, object dst, Dictionary<object, object> map, int depth)
+		static void CopyFieldsOf(object src, object dst, Dictionary<object, object> map, int depth)
 		{
-			foreach (FieldInfo f in PlainFields(src.GetType()))
+			foreach (FieldInfo f in FieldsOf(src.GetType()))
 			{
 				bool ok;
 				object value = CloneValue(f.GetValue(src), f.FieldType, map, depth, f.DeclaringType.Assembly != s_EngineAssembly, out ok);
 				if (ok) f.SetValue(dst, value);
 			}
-		}
-
-		// The fields of a plain (non-Object) class or struct that are copied: the engine's all, the game's serialized ones.
-		static FieldInfo[] PlainFields(Type type)
-		{
-			FieldInfo[] fields;
-			if (s_Fields.TryGetValue(type, out fields)) return fields;
-			List<FieldInfo> list = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-			{
-				bool engine = t.Assembly == s_EngineAssembly;
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (engine || IsSerialized(f))
-						list.Add(f);
-				}
-			}
-			fields = list.ToArray();
-			s_Fields[type] = fields;
-			return fields;
 		}
 	}
 }
