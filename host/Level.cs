@@ -133,7 +133,7 @@ public static partial class Level
 		return Resources.Load<Sprite>(name);
 	}
 
-	// Prefabs are built once per engine run (EngineHost.Reset drops them, and they read as null then).
+	// Prefabs are built once per start (each start, and each test in its own load context, begins with none built).
 	static readonly Dictionary<string, UnityEngine.Object> s_Built = new Dictionary<string, UnityEngine.Object>();
 
 	static T Once<T>(string key, Func<T> build) where T : UnityEngine.Object

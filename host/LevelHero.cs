@@ -21,7 +21,8 @@ public static partial class Level
 	}
 
 	// The hero of a run: twHero with its trigger and body, HeroState, twFingerDragSingle; the avatar the drag moves
-	// (ScarfGraphic, TouchGraphic with its animator), the three scarf trails under ScarfRoot, "Main magic", EnemyDetect.
+	// (ScarfGraphic, TouchGraphic with its animator), the three scarf trails under ScarfRoot, "Main magic", EnemyDetect,
+	// and the trigger of the in-game key tutorials, which meets the castle shop's items on the screen around the hero.
 	static HeroState HeroPrefab(HeroStateIndex id)
 	{
 		GameObject go = Prefab("Hero_" + (int)id).Circle(0.6f).Body();
@@ -33,6 +34,7 @@ public static partial class Level
 		GameObject detect = Prefab("EnemyDetect", go).Box(14f, 30f);
 		detect.GetComponent<BoxCollider2D>().enabled = false;	// StartDectect turns it on (the tracking bow)
 		detect.AddComponent<EnemyDetect>();
+		Prefab("ToutorialIngameCollider", go).Circle(10f).AddComponent<ToutorialIngameCollider>();
 
 		go.Add<twHero>(h =>
 		{

@@ -355,7 +355,8 @@ public static partial class Level
 		});
 	}
 
-	// An item on a pedestal: the item itself (twItems) with the twShopObject that sells it.
+	// An item on a pedestal: the item itself (twItems) with the twShopObject that sells it, tagged for the in-game key
+	// tutorials as a currency reward (crystals, diamonds) or an item on sale.
 	static twShopObject ShopItem<T>(string name, System.Action<T> set) where T : twItems
 	{
 		GameObject go = Sprite2D(name).Box(1.5f, 1.5f);
@@ -363,6 +364,8 @@ public static partial class Level
 		item.HUDImage = Art("hud_" + name);
 		item.ImageFeedbackAchat = Art("buy_" + name);
 		set?.Invoke(item);
+		go.Add<ToutorialShopItem>(t => t.itemtag = item is twCrystalReward || item is twDiamondReward
+			? ToutorialShopItem.ToutorialShopItemTag.iCurrency : ToutorialShopItem.ToutorialShopItemTag.iEquipedItem);
 		return go.Add<twShopObject>(o => o.Item = item);
 	}
 

@@ -7,9 +7,10 @@ using UnityEngine.UI;
 
 // The start: boots the game (twLoading -> UGUITEST), then plays the player's commands read from standard input,
 // one a line, printing a state line ("> ...") after each. `--quiet` drops the game's own Debug.Log lines.
-//   run <seconds> | click <twUICanvasTag or Loading|Tips|PreGameVideo|TaskComplete> <buttonName> | touch <x> <y> <Began|Moved|Stationary|Ended>
-//   drag <x1> <y1> <x2> <y2> <seconds> | state | quit
-// A finger put down stays down (Stationary each frame) until a touch Ended; an Application.Quit ends the start.
+//   run <seconds> | click <twUICanvasTag or Loading|Tips|PreGameVideo|TaskComplete> <buttonName> [place among the shown ones, from 1]
+//   touch <x> <y> <Began|Moved|Stationary|Ended> | drag <x1> <y1> <x2> <y2> <seconds> | state | quit
+// A finger put down stays down (Stationary each frame) until a touch Ended; quit, the end of the input or the game's
+// Application.Quit quits as the engine does (OnApplicationQuit to every script). GAME_PLATFORM_TYPE sets _gVariable.PLATFORM_TYPE.
 // The state line: time, scene, game status, score, wallet, active canvases, and in a run the hero's screen point and HP, else the hero shown in the menu.
 public static class Program
 {
@@ -31,7 +32,6 @@ public static class Program
 		{
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
-			if (w[0] == "quit") break;
 			try
 			{
 				s_Out.WriteLine("> " + Command(w));
@@ -41,12 +41,16 @@ public static class Program
 				s_Out.WriteLine("> bad command: " + line + " (" + e.Message + ")");
 			}
 		}
+		Application.Quit();
 		return 0;
 	}
 
 	// The scenes, then frames until the main menu is up.
 	public static void Boot()
 	{
+		string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM_TYPE");
+		if (!string.IsNullOrEmpty(platform))
+			_gVariable.PLATFORM_TYPE = int.Parse(platform);
 		Scenes.Register();
 		for (int i = 0; i < 600 && !EngineHost.QuitRequested && Application.loadedLevelName != "UGUITEST"; i++)
 			EngineHost.Step();
@@ -70,10 +74,18 @@ public static class Program
 				break;
 			case "click":
 				twUICanvasBase canvas = Canvas(w[1]);
-				Button button = canvas == null ? null : canvas.FindComponent(typeof(Button), w[2]) as Button;
-				if (button == null) return "no button " + w[2] + " on " + w[1] + " | " + State();
-				if (!button.gameObject.activeInHierarchy) return "button " + w[2] + " is not active | " + State();
-				EngineHost.Click(button.gameObject);
+				int place = w.Length > 3 ? int.Parse(w[3]) : 1;
+				List<Button> shown = new List<Button>();
+				if (canvas != null)
+					foreach (Button b in canvas.GetComponentsInChildren<Button>())
+						if (b.name == w[2]) shown.Add(b);
+				if (shown.Count < place)
+				{
+					Button button = canvas == null ? null : canvas.FindComponent(typeof(Button), w[2]) as Button;
+					if (button == null) return "no button " + w[2] + " on " + w[1] + " | " + State();
+					return "button " + w[2] + (place > 1 ? " " + place : "") + " is not active | " + State();
+				}
+				if (!EngineHost.Click(shown[place - 1].gameObject)) return "button " + w[2] + " is covered | " + State();
 				EngineHost.Step();
 				break;
 			case "touch":
@@ -88,6 +100,9 @@ public static class Program
 				Touch(to, TouchPhase.Ended);
 				break;
 			case "state":
+				break;
+			case "quit":
+				Application.Quit();
 				break;
 			default:
 				return "unknown command " + w[0] + " | " + State();

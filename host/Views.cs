@@ -97,9 +97,10 @@ public static class Views
 	public static readonly Dictionary<Type, string> Names = new Dictionary<Type, string>
 	{
 		[typeof(twUICanvasLoading)] = "I:ImageProgress I:ImageBar T:TextTipsInfo",
-		// the gift buttons sit in panelLibao (shown once the main tutorial is done); Role and XianShi hide their parent
+		// the gift buttons sit in panelLibao (shown once the main tutorial is done); Role and XianShi hide their parent;
+		// the free video button counts down to the next video
 		[typeof(twUICanvasMainHud)] = @"B:btnGetHero B:btnUpgradeHero B:btnToLeft B:btnToRight B:btnDebug B:btnLoginSgin
-			B:BtnTimeRemain B:btnGetScarf B+twUIImageRotateEffect:btnTaskNAchievement B:btnStartGame B:btnShowShop
+			B+RemainTime:BtnTimeRemain B:btnGetScarf B+twUIImageRotateEffect:btnTaskNAchievement B:btnStartGame B:btnShowShop
 			I:TaskNAchievementAlert I:ImgUpgradeAlert B:panelLibao/btnLibaoTeHui B:panelLibao/btnLibaoBaiJingVip
 			B:panelLibao/LibaoRole/btnLibaoRole B:panelLibao/LibaoXianShi/btnLibaoXianShi",
 		// the task/achievement and pack/upgrade switches sit in the panels shown with those screens
@@ -112,13 +113,16 @@ public static class Views
 		[typeof(twUICanvasFastPurchas)] = "T:TexFPCount T:TextFPPrice T:textFPTitle I:ImageDiamond B:btnFPClose B:btnFPPurchas",
 		[typeof(twUICanvasPausing)] = "B:BackButton/btnHome B:SysButton/btnSettings",	// shown once the panels are down
 		[typeof(twUICanvasEndGame)] = "T:TimeCounter T:textContinueplayPrice I:ShopDistance_Bright B:btnContinueDiamond B:btnContinueVideo B:btnContinueVideo_android B:btnClose",
+		// the task double and speed-up buttons (and the double's texts) sit in the panels the screen shows or hides
 		[typeof(twUICanvasHighScore)] = @"twUIEffectTimeLineControl:. B:BtnReturn B:BtnRetry B:btnDoubleCrystal
 			T:TextScore T:TextScoreOld T:textScorePlus T:textCrystalGet T:textDiamondGet T:textGameRewardCount1 T:textGameRewardCount2
-			T:textGameRewardCount3 T:textRewardCount1 T:textRewardCount2 T:textRewardDescribe T:TextTaskUnComplete1 T:TextTaskUnComplete2
-			T:taskCountdownTxt T:taskRewardDoubleBtn_Sub_Text T:taskNameTxt1 T:taskNameTxt2
+			T:textGameRewardCount3 T:textRewardCount1 T:textRewardCount2 T:TextTaskUnComplete1 T:TextTaskUnComplete2
+			T:taskCountdownTxt T:taskNameTxt1 T:taskNameTxt2
 			I:ImgDoubleCrystalActive I:imgGameReward1 I:ImgDoubleCrystalDeActive I:ImageBGPartical I:ImgHero I:ImageNewRecord I:ImageScoreAdd
 			I:imgReward1 I:imgReward2 I:ImageTaskFlash1 I:ImageTaskFlash2
-			B:taskRewardDoubleBtn B:taskQuickenBtn B:taskRewardDoubleBtn_android B:taskRewardDoubleBtn_Tutorial B:taskQuickenBtn_android",
+			B:TaskDoublePanel/taskRewardDoubleBtn B:TaskDoublePanel/taskRewardDoubleBtn_android B:TaskDoublePanel/taskRewardDoubleBtn_Tutorial
+			T:TaskDoublePanel/taskRewardDoubleBtn_Sub_Text T:TaskDoublePanel/textRewardDescribe
+			B:TaskQuickenPanel/taskQuickenBtn B:TaskQuickenPanel/taskQuickenBtn_android",
 		[typeof(twUICanvasShowScarf)] = @"T:txtScarfName T:txtScarfDesc T:txtScarfInfo_0 T:txtScarfInfo_1 T:txtScarfInfo_2 T:txtScarfInfo_3
 			T:txtScarfInfo_4 T:txtScarfInfo_5 B:LibaoScarf/btnLibaoScarf",
 		[typeof(twUICanvasGetHero)] = @"T:txtTitleHeroName T:txtHeroname T:txtLevelInfo T:textHeroDesc T:txtskilldes T:textPrice T:TextRmbInfo

@@ -32,6 +32,11 @@ static class Tutorials
 			typeof(twUITutorialGroupItem_ProcEffect_FingerAnim));
 		finger.effectType = TutorialProcEffectType.iFingerAnim;
 		g.lsEffects = new List<twUITutorialGroupItem_ProcEffect_Base> { finger };
+		// the canvas sorts above the screens and dialogs; its mask, shown with a step's panel, covers the screen
+		g.GetComponent<Canvas>().overrideSorting = true;
+		g.GetComponent<Canvas>().sortingOrder = 10;
+		g._imgMask.transform.SetParent(g._rootpanel.transform, false);
+		g._imgMask.rectTransform.sizeDelta = g.GetComponent<RectTransform>().sizeDelta;
 
 		g.lsMainGroupItems = new List<twUITutorialGroupItem>
 		{

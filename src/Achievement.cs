@@ -89,12 +89,13 @@ public class Achievement
 		return isCollectable();
 	}
 
-	// takes the reached level's reward: the achievement moves on to its next level
+	// takes the reached level's reward: the achievement moves on to its next level, saved at once
 	public void grantReward()
 	{
 		if (isCollectable())
 		{
 			currentLevel++;
+			twGameManager.GetGameManager().GameStats.SaveGameStat();
 		}
 	}
 

@@ -3,8 +3,6 @@
 public enum TutorialGroupTag
 {
 	iGroupStartGame,
-	iGroupTaskDoubleReward,
-	iGroupTaskRefresh,
 	iGroupTutoReward,
 	iGroupShowScarf
 }

@@ -3,6 +3,5 @@ public enum TutorialProcEffectType
 {
 	iNULL,
 	iNULLMASK,
-	iFingerAnim,
-	iScaleAnim
+	iFingerAnim
 }

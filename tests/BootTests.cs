@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 12 and 16: the start, the settings, and what is kept between starts.
+// Jobs 1, 12 and 16: the start, the settings, and what is kept between starts (the quit time too).
 public class BootTests
 {
 	[Fact]
@@ -30,7 +30,7 @@ public class BootTests
 
 	static void FirstStart()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 7);
 		Play.Do("run 3");
 		twGameManager.GetGameManager().GameStats.SubmitMaxScore(500);
@@ -40,6 +40,7 @@ public class BootTests
 		Assert.True(Play.Shown(twUICanvasTag.Dlg_Settings));
 		Play.Click("Dlg_Settings", "btnMusic");
 		Assert.False(SoundManager.GetSoundManager().MusicOn);
+		Play.Do("quit");
 	}
 
 	static void SecondStart()
@@ -48,5 +49,6 @@ public class BootTests
 		Assert.Equal(7, Play.Diamonds);
 		Assert.Equal(500, twGameManager.GetGameManager().GameStats.GlobalMaxScore);
 		Assert.False(SoundManager.GetSoundManager().MusicOn);
+		Assert.NotEqual("0", PlayerPrefs.GetString("UserQuitDateTime", "0"));		// the quit time the gift packs' day rules read
 	}
 }

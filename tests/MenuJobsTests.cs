@@ -4,7 +4,8 @@ using UnityEngine.UI;
 using System.Linq;
 using Xunit;
 
-// Jobs 5, 6, 7, 9 and 10: the end of a run, heroes, scarves, daily tasks and achievements.
+// Jobs 5, 6, 7, 9 and 10: the end of a run, heroes, scarves, daily tasks and achievements; the high score's task double
+// and the castle shop's key tutorial hints.
 public class MenuJobsTests
 {
 	static twGameManager Game => twGameManager.GetGameManager();
@@ -29,20 +30,14 @@ public class MenuJobsTests
 		Assert.True(Play.Shown(twUICanvasTag.HighScore));
 	}
 
-	// Clicks the named button inside the first list item of the canvas that matches, as the start clicks a canvas button.
+	// Clicks the named button of the list item of the canvas that matches, by its place among the shown buttons of that name,
+	// as the player picks one in a list.
 	static void ClickIn<T>(twUICanvasTag canvas, System.Func<T, bool> match, string button) where T : Component
 	{
-		foreach (T item in twUICanvasBase.GetCanvasByTag(canvas).GetComponentsInChildren<T>())
-			if (match(item))
-				foreach (Button b in item.GetComponentsInChildren<Button>())
-					if (b.gameObject.name == button)
-					{
-						Assert.True(b.gameObject.activeInHierarchy, button + " is not active");
-						EngineHost.Click(b.gameObject);
-						EngineHost.Step();
-						return;
-					}
-		Assert.Fail("no " + button + " on " + canvas);
+		Button[] shown = twUICanvasBase.GetCanvasByTag(canvas).GetComponentsInChildren<Button>().Where(b => b.name == button).ToArray();
+		int place = System.Array.FindIndex(shown, b => b.GetComponentInParent<T>() is T item && match(item)) + 1;
+		Assert.True(place > 0, "no shown " + button + " on " + canvas);
+		Play.Click(canvas.ToString(), button + " " + place);
 	}
 
 	[Fact]
@@ -76,7 +71,7 @@ public class MenuJobsTests
 
 	static void BuyAndUpgradeHero()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Play.Click("MainMenuHud", "btnToRight");
 		Play.Do("run 2");
 		Assert.Equal(HeroStateIndex.Hero10002, Heroes.CurrentShowHeroIndex);
@@ -113,11 +108,19 @@ public class MenuJobsTests
 
 	static void BuyScarf()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal, 6000);
 		Play.Click("MainMenuHud", "btnGetScarf");
 		Play.Do("run 1");
 		Assert.True(Play.Shown(twUICanvasTag.ShowScarf));
+
+		// 150 diamonds, none in the wallet: the fast purchase, the scarf stays locked
+		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10003, "btnScarfToBuy");
+		Play.Do("run 1");
+		Assert.False(Scarves.IsScarfUnlocked(10003));
+		Assert.True(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
+		Play.Click("Dlg_FastPurchas", "btnFPClose");
+		Play.Do("run 1");
 
 		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10002, "btnScarfToBuy");
 		Play.Do("run 1");
@@ -125,13 +128,6 @@ public class MenuJobsTests
 		Assert.Equal(1000, Play.Crystals);
 		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10002, "btnScarfToUse");
 		Play.Do("run 1");
-		Assert.Equal(10002, Scarves.GetCurrentActiveScarf());
-
-		// 150 diamonds, none in the wallet: the fast purchase, the scarf stays locked
-		ClickIn<twUIWidgtsScarfItem>(twUICanvasTag.ShowScarf, s => s.ScarfID == 10003, "btnScarfToBuy");
-		Play.Do("run 1");
-		Assert.False(Scarves.IsScarfUnlocked(10003));
-		Assert.True(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
 		Assert.Equal(10002, Scarves.GetCurrentActiveScarf());
 	}
 
@@ -183,11 +179,57 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void HighScoresDoubleNeedsAFinishedTask() => Isolated.Run(DoubleNeedsATask);
+
+	static void DoubleNeedsATask()
+	{
+		StartRun();
+		DieAndClose();
+		Assert.Empty(Tasks.currentGameTaskCompletes);
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 20);
+		foreach (string button in new[] { "taskRewardDoubleBtn", "taskRewardDoubleBtn_android", "taskRewardDoubleBtn_Tutorial" })
+			Assert.StartsWith("button " + button + " is not active", Play.Do("click HighScore " + button));
+		Play.Do("run 1");
+		Assert.Equal(20, Play.Diamonds);
+		Assert.False(Singleton<twUIManager>.instance.commonTipsDlg.gameObject.activeInHierarchy);	// no "claimed" tips
+	}
+
+	// The hints the key tutorials show in a run.
+	static int Hints => twUICanvasBase.GetCanvasByTag(twUICanvasTag.Toutorial).GetComponentsInChildren<twUIToutorialsShowComp_GRun>().Length;
+
+	[Fact]
+	public void TheFirstCastleShopPausesTheRunForTheHintsOfItsRewardAndItsItem() => Isolated.Run(ShopHints);
+
+	static void ShopHints()
+	{
+		StartRun();
+		// the climb to the first castle shop, the hero kept alive on the way
+		for (int i = 0; i < 80 && !Game.Hero.IsInShop; i++)
+		{
+			Game.Hero.CurrentHp = Game.Hero.MaxHp;
+			Play.Do("run 1");
+		}
+		Assert.True(Game.Hero.IsInShop);
+		for (int i = 0; i < 50 && Hints == 0; i++)
+			Play.Do("run 0.1");
+		Assert.Equal(2, Hints);
+		Assert.Equal(twGameManager.GameStatus.Paused, Game.CurrentGameStatus);
+		Assert.False(Play.Shown(twUICanvasTag.Pausing));
+
+		// the finger still on the screen ends them once they have shown a second, for good
+		Play.Do("run 1.5");
+		Assert.Equal(0, Hints);
+		Assert.Equal(twGameManager.GameStatus.Playing, Game.CurrentGameStatus);
+		Assert.True(twGameProgress.GetToutorialKeyComplete(ToutorialTriggerKey.iFirstMeetCurrencyChest));
+		Assert.True(twGameProgress.GetToutorialKeyComplete(ToutorialTriggerKey.iFirstMeetItemChest));
+	}
+
+	[Fact]
 	public void AnAchievementRewardIsClaimedOnceForDiamonds() => Isolated.Run(ClaimAchievement);
 
-	static void ClaimAchievement()
+	internal static void ClaimAchievement()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Singleton<twAchieveManager>.Instance.setProgress("EnemiesKilled", 20);
 		Play.Click("MainMenuHud", "btnTaskNAchievement");
 		Play.Do("run 1");

@@ -23,12 +23,18 @@ public static class Play
 		Do($"touch {hero.x:0} {hero.y + 40:0} Moved");
 	}
 
+	// Starts on a save that has done the main tutorial, whose mask would take the menus' clicks.
+	public static void BootPastTheTutorial()
+	{
+		twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		Program.Boot();
+	}
+
 	// Starts a run from the main menu (the tutorial level until it is completed) and puts a finger on the hero.
 	public static void StartRunAndHoldTheHero(bool tutorialDone)
 	{
-		Program.Boot();
-		if (tutorialDone)
-			twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
+		if (tutorialDone) BootPastTheTutorial();
+		else Program.Boot();
 		Click("MainMenuHud", "btnStartGame");
 		Do("run 2");
 		HoldTheHero();

@@ -1,12 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameDefine;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // Jobs 8, 14, 17 and 18: the shop and the fast purchase, free crystals by video (and the "not ready" fallback),
-// the revive by video, and the analytics events.
+// the revives by video and paid (refused), and the analytics events.
 public class PurchaseAndAdTests
 {
 	static twGameManager Game => twGameManager.GetGameManager();
@@ -14,36 +15,33 @@ public class PurchaseAndAdTests
 	static string TipsText => ((Text)Singleton<twUIManager>.instance.commonTipsDlg.FindComponent(typeof(Text), "Textinfo")).text;
 
 	[Fact]
-	public void TheShopSellsAPackForDiamondsAndOffersTheFastPurchaseWhenShort() => Isolated.Run(Shop);
+	public void TheShopSellsAPackForDiamonds() => Isolated.Run(Shop);
 
 	static void Shop()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Assert.Equal("button BtnTimeRemain is not active", Play.Do("click MainMenuHud BtnTimeRemain").Split(" |")[0]);
+		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 7);
 		Play.Click("MainMenuHud", "btnShowShop");
 		Play.Do("run 1");
-		Assert.True(Play.Shown(twUICanvasTag.ShowShop));
-
 		Play.Click("ShowShop", "btnBuy");          // the first pack: COIN_TINY_PACK, 500 crystals for 5 diamonds
-		Play.Do("run 1");
-		Assert.True(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
-		Assert.Equal((0, 0), (Play.Crystals, Play.Diamonds));
-
-		Play.Click("Dlg_FastPurchas", "btnFPClose");
-		Play.Do("run 1");
-		Assert.False(Play.Shown(twUICanvasTag.Dlg_FastPurchas));
-		VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 7);
-		Play.Click("ShowShop", "btnBuy");
 		Assert.Equal((500, 2), (Play.Crystals, Play.Diamonds));
 	}
 
+	// the video build, chosen as the start chooses it
+	static void OnTheVideoBuild(Action body)
+	{
+		Environment.SetEnvironmentVariable("GAME_PLATFORM_TYPE", "1");
+		try { Isolated.Run(body); }
+		finally { Environment.SetEnvironmentVariable("GAME_PLATFORM_TYPE", null); }
+	}
+
 	[Fact]
-	public void AWatchedVideoGivesFreeCrystalsAndANotReadyOneGivesNothingAndSaysSo() => Isolated.Run(FreeCrystals);
+	public void AWatchedVideoGivesFreeCrystalsAndANotReadyOneGivesNothingAndSaysSo() => OnTheVideoBuild(FreeCrystals);
 
 	static void FreeCrystals()
 	{
-		_gVariable.PLATFORM_TYPE = 1;
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Assert.True(SoundManager.GetSoundManager().MusicSource.volume > 0);
 		Play.Click("MainMenuHud", "BtnTimeRemain");
 		Play.Do("run 1");
@@ -54,6 +52,8 @@ public class PurchaseAndAdTests
 
 		Play.Click("Tips", "btnOK");
 		Play.Do("run 1");
+		Text[] label = twUICanvasBase.GetCanvasByTag(twUICanvasTag.MainMenuHud).FindComponent(typeof(Button), "BtnTimeRemain").GetComponentsInChildren<Text>();
+		Assert.Matches("^[0-9]+秒$", string.Concat(label.Select(t => t.text)));	// the wait for the next free video
 		Services.AdNetworks.NotReady = true;
 		Play.Click("MainMenuHud", "BtnTimeRemain");
 		Play.Do("run 1");
@@ -62,11 +62,10 @@ public class PurchaseAndAdTests
 	}
 
 	[Fact]
-	public void AWatchedVideoRevivesTheHeroOnTheEndScreen() => Isolated.Run(ReviveByVideo);
+	public void AWatchedVideoRevivesTheHeroOnTheEndScreen() => OnTheVideoBuild(ReviveByVideo);
 
 	static void ReviveByVideo()
 	{
-		_gVariable.PLATFORM_TYPE = 1;
 		Play.StartRunAndHoldTheHero(tutorialDone: true);
 		Play.Do("run 2");
 		Game.Hero.HeroHit(Game.Hero.CurrentHp);
@@ -81,11 +80,25 @@ public class PurchaseAndAdTests
 	}
 
 	[Fact]
+	public void ARefusedPaidReviveLetsTheDeathCountdownRunOnToTheHighScore() => Isolated.Run(RefusedRevive);
+
+	static void RefusedRevive()
+	{
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
+		Play.Do("run 2");
+		Game.Hero.HeroHit(Game.Hero.CurrentHp);
+		Play.Do("run 2");
+		Play.Click("EndGame", "btnContinueVideo_android");	// billing answers unpaid, on a later frame
+		Play.Do("run 10");
+		Assert.True(Play.Shown(twUICanvasTag.HighScore));
+	}
+
+	[Fact]
 	public void AnalyticsEventsReachTheEngineAnalytics() => Isolated.Run(Analytics);
 
 	static void Analytics()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		TextWriter was = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
@@ -99,7 +112,7 @@ public class PurchaseAndAdTests
 
 	static void FastPurchase()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Play.Click("MainMenuHud", "btnShowShop");
 		Play.Do("run 1");
 		Play.Click("ShowShop", "btnBuy");					// 5 diamonds short: DIAMOND_BIG_PACK (190) is offered

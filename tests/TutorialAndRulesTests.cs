@@ -4,7 +4,7 @@ using GameDefine;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 and 15, and the daily tasks' rules (issue 6): the daily sign-in, the tutorial level, a weak point's hit,
+// Jobs 11 and 15, and the daily tasks' rules (issue 6): the daily sign-in, the tutorial's mask and level, a weak point's hit,
 // the rounds of daily tasks and how a task's progress is fed.
 public class TutorialAndRulesTests
 {
@@ -15,7 +15,7 @@ public class TutorialAndRulesTests
 
 	static void SignIn()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		int crystals = Play.Crystals;
 		Play.Click("MainMenuHud", "btnLoginSgin");
 		Play.Do("run 1");
@@ -41,6 +41,19 @@ public class TutorialAndRulesTests
 		Play.Do("run 1");
 		Assert.Equal(2, PlayerPrefs.GetInt("SignRewardCount", 0));
 		Assert.True(Singleton<ScarfManager>.Instance.IsScarfUnlocked(10006));
+	}
+
+	[Fact]
+	public void TheTutorialMaskTakesTheClicksButTheStepsOwnButtonTakesItsOwn() => Isolated.Run(Mask);
+
+	static void Mask()
+	{
+		Program.Boot();
+		Assert.StartsWith("button btnUpgradeHero is covered", Play.Do("click MainMenuHud btnUpgradeHero"));
+		Assert.False(Play.Shown(twUICanvasTag.HeroUpgrade));
+		Play.Click("MainMenuHud", "btnStartGame");
+		Play.Do("run 2");
+		Assert.IsType<twScrollingLevelTuto>(Game.ScrollingLevel);
 	}
 
 	[Fact]

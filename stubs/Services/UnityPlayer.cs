@@ -1,5 +1,5 @@
 // Stand-in for the Android player class com.unity3d.player.UnityPlayer: the device's current activity, and UnitySendMessage,
-// by which the native side answers a GameObject's method with a string.
+// by which the native side answers a GameObject's method with a string, on the next frame as on a device.
 namespace com.unity3d.player
 {
 	public static class UnityPlayer
@@ -8,13 +8,16 @@ namespace com.unity3d.player
 
 		public static void UnitySendMessage(string gameObjectName, string methodName, string message)
 		{
-			UnityEngine.GameObject go = UnityEngine.GameObject.Find(gameObjectName);
-			if (go == null)
+			UnityEngine.EngineCore.Post(() =>
 			{
-				UnityEngine.Debug.LogError("UnitySendMessage: object " + gameObjectName + " not found");
-				return;
-			}
-			go.SendMessage(methodName, message);
+				UnityEngine.GameObject go = UnityEngine.GameObject.Find(gameObjectName);
+				if (go == null)
+				{
+					UnityEngine.Debug.LogError("UnitySendMessage: object " + gameObjectName + " not found");
+					return;
+				}
+				go.SendMessage(methodName, message);
+			});
 		}
 	}
 }

@@ -70,10 +70,5 @@ namespace UnityEngine
 		{
 			EngineCore.Quit();
 		}
-
-		internal static void Reset()
-		{
-			s_TargetFrameRate = -1;
-		}
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		static readonly Assembly s_EngineAssembly = typeof(Object).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if ((object)original == null || original.m_Destroyed)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -39,19 +39,9 @@ namespace UnityEngine
 			clone.m_Name = source.m_Name + "(Clone)";
 			Transform st = source.m_Transform;
 			Transform ct = clone.m_Transform;
-			if ((object)parent != null)
-			{
-				ct.m_Parent = parent;
-				parent.m_Children.Add(ct);
-			}
-			else
-			{
-				// A clone without a parent keeps the original's place in the world.
-				ct.m_LocalPosition = st.position;
-				ct.m_LocalRotation = st.rotation;
-			}
-			if (position.HasValue) ct.position = position.Value;
-			if (rotation.HasValue) ct.rotation = rotation.Value;
+			// The clone is a root object that keeps the original's place in the world.
+			ct.m_LocalPosition = st.position;
+			ct.m_LocalRotation = st.rotation;
 
 			EngineCore.ReconcileTree(clone);
 			return (Object)map[original];

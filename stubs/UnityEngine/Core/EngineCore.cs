@@ -42,6 +42,7 @@ namespace UnityEngine
 		static readonly List<DelayedDestroy> s_Destroys = new List<DelayedDestroy>();
 		static readonly List<LoadRequest> s_Loads = new List<LoadRequest>();
 		static readonly List<SceneEntry> s_Scenes = new List<SceneEntry>();
+		static readonly List<Action> s_Messages = new List<Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		internal static int s_LoadedScene = -1;
@@ -554,6 +555,18 @@ namespace UnityEngine
 				SendToAll("OnLevelWasLoaded", index, true);
 		}
 
+		// ---- messages from the native side, delivered at the start of the next frame ----
+
+		internal static void Post(Action message) { s_Messages.Add(message); }
+
+		static void RunMessages()
+		{
+			Action[] messages = s_Messages.ToArray();
+			s_Messages.Clear();
+			foreach (Action message in messages)
+				message();
+		}
+
 		// ---- frames ----
 
 		static void RunStarts()
@@ -595,6 +608,7 @@ namespace UnityEngine
 				Time.s_FrameCount++;
 				Time.s_DeltaTime = EngineHost.FrameTime;
 				Time.s_Time += EngineHost.FrameTime;
+				RunMessages();
 				RunStarts();
 				while (Time.s_FixedTime + Time.s_FixedDeltaTime <= Time.s_Time + Epsilon)
 				{
@@ -642,45 +656,12 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(co => co.m_Done);
 		}
 
-		internal static void Pause(bool paused)
-		{
-			SendToAll("OnApplicationPause", paused, true);
-		}
-
 		internal static void Quit()
 		{
 			EngineHost.QuitRequested = true;
 			if (s_QuitSent) return;
 			s_QuitSent = true;
 			SendToAll("OnApplicationQuit", null, false);
-		}
-
-		internal static void Reset()
-		{
-			foreach (GameObject go in s_GameObjects)
-			{
-				foreach (Component c in go.m_Components)
-					c.m_Destroyed = true;
-				go.m_Destroyed = true;
-			}
-			s_GameObjects.Clear();
-			s_Behaviours.Clear();
-			s_Coroutines.Clear();
-			s_Invokes.Clear();
-			s_Destroys.Clear();
-			s_Loads.Clear();
-			s_Scenes.Clear();
-			s_LoadedScene = -1;
-			s_Defer = 0;
-			s_InFrame = false;
-			s_Loading = false;
-			s_QuitSent = false;
-			Time.Reset();
-			Application.Reset();
-			Input.Reset();
-			Physics2D.Reset();
-			Screen.Reset();
-			Resources.Reset();
 		}
 
 		// ---- AddComponent helpers ----

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: EngineHost, the host-facing side of the engine stand-in (scenes, frames, prefab assets, paths, pause and quit).
+// Stand-in for the Unity engine: EngineHost, the host-facing side of the engine stand-in (scenes, frames, prefab assets, paths and quit).
 using System;
 using System.IO;
 
@@ -6,13 +6,8 @@ namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
-		const float DefaultFrameTime = 1f / 60f;
-
-		static string s_DataPath;
-		static string s_PersistentDataPath;
-
 		// Seconds one Step advances the clock by.
-		public static float FrameTime { get; set; } = DefaultFrameTime;
+		public static float FrameTime { get; } = 1f / 60f;
 
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; internal set; }
@@ -20,8 +15,7 @@ namespace UnityEngine
 		// The folder Resources.Load and the game's data files are read from.
 		public static string DataPath
 		{
-			get { return s_DataPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-			set { s_DataPath = value; }
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
 		// Application.persistentDataPath: GAME_SAVE_DIR, else "save" under the current directory.
@@ -29,11 +23,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (s_PersistentDataPath != null) return s_PersistentDataPath;
 				string env = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
 				return string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "save") : env;
 			}
-			set { s_PersistentDataPath = value; }
 		}
 
 		// Adds a scene; its build index is the order added. build creates the scene's root objects; their Awake/OnEnable wait until it returns.
@@ -64,22 +56,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(name);
 			go.m_Membership = GameObject.Membership.Asset;
 			return go;
-		}
-
-		// OnApplicationPause(paused) to every script.
-		public static void Pause(bool paused)
-		{
-			EngineCore.Pause(paused);
-		}
-
-		// Drops every object, scene and the engine's static state (for tests).
-		public static void Reset()
-		{
-			EngineCore.Reset();
-			FrameTime = DefaultFrameTime;
-			QuitRequested = false;
-			s_DataPath = null;
-			s_PersistentDataPath = null;
 		}
 	}
 }

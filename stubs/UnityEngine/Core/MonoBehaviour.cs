@@ -20,19 +20,9 @@ namespace UnityEngine
 			return EngineCore.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineCore.StopCoroutines(this, routine, null);
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			EngineCore.StopCoroutines(this, null, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineCore.StopCoroutines(this, null, null);
 		}
 
 		public void Invoke(string methodName, float time)

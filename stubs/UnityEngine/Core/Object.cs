@@ -26,8 +26,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_Name ?? ""; }
 		internal virtual void SetName(string value) { m_Name = value; }
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override int GetHashCode() { return m_InstanceID; }
 
 		public override bool Equals(object other)
@@ -89,44 +87,9 @@ namespace UnityEngine
 			go.m_Membership = GameObject.Membership.DontDestroy;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, null, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, null, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, position, rotation);
+			return (T)Cloner.Instantiate(original);
 		}
 
 		// A copy of a plain asset (not a GameObject or Component) with its own identity.
@@ -166,11 +129,6 @@ namespace UnityEngine
 		{
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 	}
 }

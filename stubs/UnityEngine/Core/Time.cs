@@ -25,15 +25,5 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return (float)s_Time; } }
 
 		public static int frameCount { get { return s_FrameCount; } }
-
-		internal static void Reset()
-		{
-			s_Time = 0;
-			s_FixedTime = 0;
-			s_DeltaTime = 0f;
-			s_FixedDeltaTime = 0.02f;
-			s_FrameCount = 0;
-			s_InFixedStep = false;
-		}
 	}
 }

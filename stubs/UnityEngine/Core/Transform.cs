@@ -170,12 +170,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return CoreMath.ToEuler(rotation); }
-			set { rotation = CoreMath.FromEuler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get
@@ -221,11 +215,6 @@ namespace UnityEngine
 			Vector3 inParent = (object)m_Parent == null ? v : m_Parent.InverseTransformVector(v);
 			Vector3 r = CoreMath.Rotate(CoreMath.Inverse(m_LocalRotation), inParent);
 			return new Vector3(Div(r.x, m_LocalScale.x), Div(r.y, m_LocalScale.y), Div(r.z, m_LocalScale.z));
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo)

@@ -46,8 +46,6 @@ namespace UnityEngine
 
 		internal AsyncOperation() { }
 
-		public bool isDone { get { return m_IsDone; } }
-
 		public float progress { get { return m_Progress; } }
 
 		public bool allowSceneActivation

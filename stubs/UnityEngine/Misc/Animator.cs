@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator (keeps parameters, layer weights and the last played state per layer; nothing animates), its state info, parameters and controller asset.
+// Stand-in for the Unity engine: Animator (keeps the parameters set and the last played state per layer; nothing animates), its state info, parameters and controller asset.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -43,14 +43,11 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		// Runtime state, not copied by Instantiate: parameters in the order they were first set, their values, weights, played states.
+		// Runtime state, not copied by Instantiate: parameters in the order they were first set, played states.
 		[NonSerialized] List<AnimatorControllerParameter> m_Parameters = new List<AnimatorControllerParameter>();
-		[NonSerialized] Dictionary<string, object> m_Values = new Dictionary<string, object>();
-		[NonSerialized] Dictionary<int, float> m_LayerWeights = new Dictionary<int, float>();
 		[NonSerialized] Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
 
 		public AnimatorControllerParameter[] parameters => m_Parameters.ToArray();
 
@@ -67,26 +64,18 @@ namespace UnityEngine
 			return (int)~crc;
 		}
 
-		void Set(string name, AnimatorControllerParameterType type, object value)
+		// A parameter is known from its first set on; no value is read back.
+		void Set(string name, AnimatorControllerParameterType type)
 		{
-			if (!m_Values.ContainsKey(name))
+			if (!m_Parameters.Exists(p => p.name == name))
 				m_Parameters.Add(new AnimatorControllerParameter { name = name, type = type });
-			m_Values[name] = value;
 		}
 
-		T Get<T>(string name) => m_Values.TryGetValue(name, out object v) && v is T t ? t : default(T);
+		public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool); }
+		public void SetFloat(string name, float value) { Set(name, AnimatorControllerParameterType.Float); }
+		public void SetInteger(string name, int value) { Set(name, AnimatorControllerParameterType.Int); }
 
-		public void SetBool(string name, bool value) { Set(name, AnimatorControllerParameterType.Bool, value); }
-		public void SetFloat(string name, float value) { Set(name, AnimatorControllerParameterType.Float, value); }
-		public void SetInteger(string name, int value) { Set(name, AnimatorControllerParameterType.Int, value); }
-		public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, true); }
-		public void ResetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, false); }
-		public bool GetBool(string name) => Get<bool>(name);
-		public float GetFloat(string name) => Get<float>(name);
-		public int GetInteger(string name) => Get<int>(name);
-
-		public void SetLayerWeight(int layerIndex, float weight) { m_LayerWeights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) => m_LayerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f;
+		public void SetLayerWeight(int layerIndex, float weight) { }
 
 		// The controller's states are not known here: every state the code names is taken to exist.
 		public bool HasState(int layerIndex, int stateID) => true;
@@ -112,10 +101,5 @@ namespace UnityEngine
 		}
 
 		public void StopPlayback() { }
-
-		public void Rebind()
-		{
-			m_States.Clear();
-		}
 	}
 }

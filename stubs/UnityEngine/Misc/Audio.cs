@@ -15,7 +15,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		[NonSerialized] bool m_Playing;
-		[NonSerialized] bool m_Paused;
 		[NonSerialized] float m_StartTime;
 
 		public AudioClip clip { get; set; }
@@ -25,24 +24,19 @@ namespace UnityEngine
 		public bool mute { get; set; }
 
 		// A clip plays for its length (looping ones until stopped).
-		public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Time.time - m_StartTime < clip.length);
+		public bool isPlaying => m_Playing && clip != null && (loop || Time.time - m_StartTime < clip.length);
 
 		public void Play()
 		{
 			m_Playing = true;
-			m_Paused = false;
 			m_StartTime = Time.time;
 		}
 
 		public void Stop()
 		{
 			m_Playing = false;
-			m_Paused = false;
 		}
 
-		public void Pause() { m_Paused = true; }
-
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

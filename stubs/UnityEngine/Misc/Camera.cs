@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine: Camera (screen, viewport and world conversions from its transform, size and the Screen); nothing is rendered.
-using System;
-
+// Stand-in for the Unity engine: Camera (orthographic, as every camera of the game: screen, viewport and world conversions from its transform, size and the Screen); nothing is rendered.
 namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
+		// The game sets it on every camera; the conversions are orthographic whatever it says.
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-
-		// Unity's default vertical field of view, for a camera left in perspective.
-		const float FieldOfView = 60f;
 
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
@@ -25,12 +21,9 @@ namespace UnityEngine
 
 		public float aspect => Screen.height > 0 ? (float)Screen.width / Screen.height : 1f;
 
-		// Half the view height at a depth in front of the camera.
-		float HalfHeight(float depth) => orthographic ? orthographicSize : depth * (float)Math.Tan(FieldOfView * Mathf.Deg2Rad / 2f);
-
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
-			float halfH = HalfHeight(position.z);
+			float halfH = orthographicSize;
 			Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfH * aspect, (position.y - 0.5f) * 2f * halfH, position.z);
 			return transform.position + transform.rotation * local;
 		}
@@ -38,7 +31,7 @@ namespace UnityEngine
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float halfH = HalfHeight(local.z);
+			float halfH = orthographicSize;
 			if (halfH == 0f) return new Vector3(0.5f, 0.5f, local.z);
 			return new Vector3(local.x / (2f * halfH * aspect) + 0.5f, local.y / (2f * halfH) + 0.5f, local.z);
 		}

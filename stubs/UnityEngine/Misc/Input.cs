@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine: Input, fed by the host (SetTouches, SetMouse, SetKey); Down/Up come from comparing frames (Time.frameCount).
+// Stand-in for the Unity engine: Input, fed by the host (SetTouches; the first touch is the mouse too); the button's Up comes from comparing frames (Time.frameCount); no key is held.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -40,31 +39,12 @@ namespace UnityEngine
 
 		static Vector3 s_MousePosition;
 		static bool s_MouseDown;
-		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 
-		// This frame's and the previous frame's button and key states, taken at the first read of a frame.
+		// This frame's and the previous frame's button state, taken at the first read of a frame.
 		static int s_Frame = -1;
 		static bool s_MouseNow, s_MouseBefore;
-		static HashSet<KeyCode> s_KeysNow = new HashSet<KeyCode>();
-		static HashSet<KeyCode> s_KeysBefore = new HashSet<KeyCode>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
-
-		// Back to no touches, no buttons or keys held (EngineHost.Reset).
-		internal static void Reset()
-		{
-			s_PendingTouches = null;
-			s_Touches = s_NoTouches;
-			s_TouchFrame = -1;
-			s_MousePosition = Vector3.zero;
-			s_MouseDown = false;
-			s_Keys.Clear();
-			s_Frame = -1;
-			s_MouseNow = s_MouseBefore = false;
-			s_KeysNow.Clear();
-			s_KeysBefore.Clear();
-			multiTouchEnabled = true;
-		}
 
 		public static void SetTouches(params Touch[] touches)
 		{
@@ -75,17 +55,6 @@ namespace UnityEngine
 				s_MousePosition = first.position;
 				s_MouseDown = first.phase != TouchPhase.Ended && first.phase != TouchPhase.Canceled;
 			}
-		}
-
-		public static void SetMouse(Vector3 position, bool buttonDown)
-		{
-			s_MousePosition = position;
-			s_MouseDown = buttonDown;
-		}
-
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down) s_Keys.Add(key); else s_Keys.Remove(key);
 		}
 
 		static Touch[] CurrentTouches()
@@ -109,32 +78,11 @@ namespace UnityEngine
 			s_Frame = frame;
 			s_MouseBefore = s_MouseNow;
 			s_MouseNow = s_MouseDown;
-			HashSet<KeyCode> old = s_KeysBefore;
-			s_KeysBefore = s_KeysNow;
-			old.Clear();
-			old.UnionWith(s_Keys);
-			s_KeysNow = old;
 		}
-
-		public static int touchCount => CurrentTouches().Length;
 
 		public static Touch[] touches => (Touch[])CurrentTouches().Clone();
 
-		public static Touch GetTouch(int index) => CurrentTouches()[index];
-
 		public static Vector3 mousePosition => s_MousePosition;
-
-		public static bool GetMouseButton(int button)
-		{
-			Snapshot();
-			return button == 0 && s_MouseNow;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			Snapshot();
-			return button == 0 && s_MouseNow && !s_MouseBefore;
-		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
@@ -142,22 +90,6 @@ namespace UnityEngine
 			return button == 0 && !s_MouseNow && s_MouseBefore;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			Snapshot();
-			return s_KeysNow.Contains(key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			Snapshot();
-			return s_KeysNow.Contains(key) && !s_KeysBefore.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			Snapshot();
-			return !s_KeysNow.Contains(key) && s_KeysBefore.Contains(key);
-		}
+		public static bool GetKey(KeyCode key) => false;
 	}
 }

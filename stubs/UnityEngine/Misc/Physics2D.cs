@@ -8,8 +8,6 @@ namespace UnityEngine
 	public sealed class Rigidbody2D : Component
 	{
 		public bool isKinematic { get; set; }
-		public Vector2 velocity { get; set; }
-		public float gravityScale { get; set; } = 1f;
 	}
 
 	public class Collider2D : Behaviour
@@ -92,9 +90,6 @@ namespace UnityEngine
 		}
 
 		static readonly PairComparer s_Comparer = new PairComparer();
-
-		// Forgets the touching pairs (EngineHost.Reset).
-		internal static void Reset() { s_Contacts = new List<(Collider2D, Collider2D)>(); }
 
 		static bool Live(Collider2D c) => c != null && c.isActiveAndEnabled;
 

@@ -29,7 +29,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 
 		// The world box of the sprite's quad under the transform.
 		public override Bounds bounds

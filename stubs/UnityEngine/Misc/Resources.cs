@@ -23,8 +23,6 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes => (byte[])m_Bytes.Clone();
-
 		public override string ToString() => text;
 	}
 
@@ -32,11 +30,6 @@ namespace UnityEngine
 	{
 		static readonly string[] s_TextExtensions = { ".json", ".txt", ".bytes", ".csv", "" };
 		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
-
-		// Forgets the loaded assets (EngineHost.Reset).
-		internal static void Reset() { s_Loaded.Clear(); }
-
-		public static Object Load(string path) => Load(path, typeof(Object));
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 

@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine: Screen (720x1280 portrait unless the host sets a resolution), SystemInfo and QualitySettings.
-using System;
-using System.IO;
-
 namespace UnityEngine
 {
 	public enum ScreenOrientation
@@ -24,14 +21,6 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
 		public static bool autorotateToLandscapeRight { get; set; } = true;
 
-		// Back to the default screen (EngineHost.Reset).
-		internal static void Reset()
-		{
-			SetResolution(720, 1280, true);
-			orientation = ScreenOrientation.Portrait;
-			autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
-		}
-
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			Screen.width = width;
@@ -41,19 +30,8 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		// A random id made once and kept in the save folder, so it stays the same across starts.
-		public static string deviceUniqueIdentifier
-		{
-			get
-			{
-				string file = Path.Combine(Application.persistentDataPath, "deviceid.txt");
-				if (File.Exists(file)) return File.ReadAllText(file).Trim();
-				string id = Guid.NewGuid().ToString("N");
-				Directory.CreateDirectory(Application.persistentDataPath);
-				File.WriteAllText(file, id);
-				return id;
-			}
-		}
+		// One fixed id (its one caller, the redeem-code request, replaces it with a new Guid at once).
+		public static string deviceUniqueIdentifier => "0";
 	}
 
 	public static class QualitySettings

@@ -1,34 +1,18 @@
-// Stand-in for the Unity engine's service modules: Social (a local user, no platform), Analytics (events logged, Ok) and Advertisements (the types the game names).
-using System;
+// Stand-in for the Unity engine's service modules: Social (a local user, never signed in: there is no platform), Analytics (events logged, Ok) and Advertisements (the types the game names).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		void Authenticate(Action<bool> callback);
 	}
 
 	internal sealed class LocalUser : ILocalUser
 	{
-		public string userName => "Local User";
-		public string id => "0";
-		public bool authenticated { get; private set; }
-
-		public void Authenticate(Action<bool> callback)
-		{
-			authenticated = true;
-			callback?.Invoke(true);
-		}
+		public bool authenticated => false;
 	}
 }
 
@@ -39,8 +23,6 @@ namespace UnityEngine
 		static readonly ILocalUser s_LocalUser = new LocalUser();
 
 		public static ILocalUser localUser => s_LocalUser;
-
-		public static void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(localUser.authenticated); }
 	}
 }
 
@@ -80,7 +62,5 @@ namespace UnityEngine.Advertisements
 
 	public class ShowOptions
 	{
-		public Action<ShowResult> resultCallback { get; set; }
-		public string gamerSid { get; set; }
 	}
 }

@@ -1,19 +1,30 @@
 // Stand-in for the Unity engine: the host's tap on a UI object (EngineHost.Click), delivered as the event system would.
 using System;
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
 		// Sends a pointer click to go: the first object up the parent chain with an enabled IPointerClickHandler
-		// gets it, on each of its handlers. Nothing happens when go is not active in the hierarchy.
-		public static void Click(GameObject go)
+		// gets it, on each of its handlers. False, and nothing happens, when go is not active in the hierarchy or when
+		// the event system's top hit at its point is a raycast target of a canvas sorted above go's canvas (a mask over it).
+		public static bool Click(GameObject go)
 		{
 			if (go == null || !go.activeInHierarchy)
-				return;
+				return false;
 			Vector2 screen = ScreenPointOf(go);
 			PointerEventData data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen };
+			Canvas own = go.GetComponentInParent<Canvas>();
+			if (EventSystem.current != null && own != null)
+			{
+				List<RaycastResult> hits = new List<RaycastResult>();
+				EventSystem.current.RaycastAll(data, hits);
+				if (hits.Count > 0 && hits[0].sortingOrder > GraphicRaycaster.SortingOrder(own))
+					return false;
+			}
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				bool handled = false;
@@ -36,8 +47,9 @@ namespace UnityEngine
 					}
 				}
 				if (handled)
-					return;
+					return true;
 			}
+			return true;
 		}
 
 		// The screen point at the centre of the object's rect.

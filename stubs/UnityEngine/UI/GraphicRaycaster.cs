@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 		}
 
 		// A nested canvas that does not override sorting draws in its parent canvas's order.
-		static int SortingOrder(Canvas canvas)
+		internal static int SortingOrder(Canvas canvas)
 		{
 			while (!canvas.overrideSorting && canvas.transform.parent != null)
 			{

@@ -1,19 +1,15 @@
 // Stand-in for the Unity engine: the namespaces UnityEngine.Sprites and UnityEngine.Rendering, which game files import
-// without using a type from them; one inert Unity type keeps each namespace in existence.
+// and use nothing from: inert.
 namespace UnityEngine.Sprites
 {
-	public static class DataUtility
+	internal static class Namespace
 	{
 	}
 }
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode
+	internal static class Namespace
 	{
-		Off,
-		On,
-		TwoSided,
-		ShadowsOnly
 	}
 }
