@@ -75,11 +75,8 @@ public static class Program
 			case "click":
 				twUICanvasBase canvas = Canvas(w[1]);
 				int place = w.Length > 3 ? int.Parse(w[3]) : 1;
-				List<Button> shown = new List<Button>();
-				if (canvas != null)
-					foreach (Button b in canvas.GetComponentsInChildren<Button>())
-						if (b.name == w[2]) shown.Add(b);
-				if (shown.Count < place)
+				List<Component> shown = canvas == null ? null : canvas.FindComponents(typeof(Button), w[2], false);
+				if (shown == null || shown.Count < place)
 				{
 					Button button = canvas == null ? null : canvas.FindComponent(typeof(Button), w[2]) as Button;
 					if (button == null) return "no button " + w[2] + " on " + w[1] + " | " + State();

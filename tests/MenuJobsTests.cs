@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameDefine;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,8 +35,8 @@ public class MenuJobsTests
 	// as the player picks one in a list.
 	static void ClickIn<T>(twUICanvasTag canvas, System.Func<T, bool> match, string button) where T : Component
 	{
-		Button[] shown = twUICanvasBase.GetCanvasByTag(canvas).GetComponentsInChildren<Button>().Where(b => b.name == button).ToArray();
-		int place = System.Array.FindIndex(shown, b => b.GetComponentInParent<T>() is T item && match(item)) + 1;
+		List<Component> shown = twUICanvasBase.GetCanvasByTag(canvas).FindComponents(typeof(Button), button, false);
+		int place = shown == null ? 0 : shown.FindIndex(b => b.GetComponentInParent<T>() is T item && match(item)) + 1;
 		Assert.True(place > 0, "no shown " + button + " on " + canvas);
 		Play.Click(canvas.ToString(), button + " " + place);
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using GameDefine;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -130,23 +129,11 @@ public class PurchaseAndAdTests
 	}
 
 	[Fact]
-	public void AGiftPackRefusedByBillingGivesNothingAndAPaidOneGivesItsGoods()
-	{
-		string save = Isolated.NewSaveFolder();
-		Isolated.Run(FinishTheTutorial, save);
-		Isolated.Run(BuyTheTeHuiPack, save);
-	}
-
-	static void FinishTheTutorial()
-	{
-		Program.Boot();
-		GameDefine.twUICanvasTutorialGroups.SetTutorialGroupKeyCompleted(TutorialGroupTriggerKey.iMainGroupTutorialCompleted, true);
-		Play.Do("run 0.5");
-	}
+	public void AGiftPackRefusedByBillingGivesNothingAndAPaidOneGivesItsGoods() => Isolated.Run(BuyTheTeHuiPack);
 
 	static void BuyTheTeHuiPack()
 	{
-		Program.Boot();
+		Play.BootPastTheTutorial();
 		Play.Click("MainMenuHud", "btnLibaoTeHui");
 		Assert.True(Play.Shown(twUICanvasTag.Dlg_libaoTeHui));
 		Play.Do("run 1.5");
