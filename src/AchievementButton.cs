@@ -145,6 +145,15 @@ public class AchievementButton : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (buttonPlaying == this)
+        {
+            diamondAnimationPlaying = false;
+            buttonPlaying = null;
+        }
+    }
+
     void StartAnimation(int diamondCount)
     {
         Debug.Log("AchievementButton.StartAnimation - Achievement " + Achievement.id + ", Diamond count " + diamondCount);
