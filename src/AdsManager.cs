@@ -307,6 +307,8 @@ public partial class AdsManager : MonoBehaviour
             else if (Application.platform == RuntimePlatform.Android)
             {
                 type = "android";
+                string url = AdConfiguration.serverUrl + "?package=" + package + "&type=" + type + "&v=" + version;
+                StartCoroutine(SendGet(url));
             }
             else
             {
