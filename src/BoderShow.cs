@@ -22,6 +22,7 @@ public class BoderShow : MonoBehaviour {
         }
 
         CreateTileRoot();
+        lsTileObjects.Clear();
 
         GameObject goDummy = LevelManager.GetInstance().GetLevelPrefab(prefabname);
         if (goDummy == null)
