@@ -73,6 +73,8 @@ public class Chest : MonoBehaviour
 
 	private Vector3 baseChiffreObjectScale;
 
+	private float baseChiffreCharacterSize;
+
 	protected bool chiffreOut;
 
 	//-- 
@@ -92,6 +94,7 @@ public class Chest : MonoBehaviour
 		{
 			ChiffreMesh.text = string.Empty;
 
+            baseChiffreCharacterSize = ChiffreMesh.characterSize;
             var meshRenderer = ChiffreMesh.GetComponent<MeshRenderer>();
             // Puts the number text on the "Avatar" sorting layer at order 51.
             meshRenderer.sortingLayerName = "Avatar";
@@ -168,7 +171,7 @@ public class Chest : MonoBehaviour
 		if (MaxHP > 0)
 			currentHP--;
 
-        if (currentHP <= 0)
+        if (currentHP == 0 || MaxHP <= 0)
         {
             Singleton<twAchieveManager>.Instance.setProgress("TotalChestOpened", 1);
 			ScoreManager.GetScoreManager().openedChests++;
@@ -319,9 +322,12 @@ public class Chest : MonoBehaviour
 		if (ChiffreMesh != null)
 		{
 			ChiffreMesh.text = string.Empty;
+			ChiffreMesh.characterSize = baseChiffreCharacterSize;
 		}
 		ChiffreObject.transform.localScale = baseChiffreObjectScale;
 		ChiffreAnimator.Play("Chest3Hit_Chiffre_Base");
 		chiffreOut = false;
+		bSpawnDiamonded = false;
+		bSpawnSoulStone = false;
 	}
 }
