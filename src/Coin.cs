@@ -95,6 +95,7 @@ public class Coin : MonoBehaviour
             gems.GetComponent<Coin>().updateCoinValue();
 
             GetComponent<PoolObject>().RecallSelf();
+            return;
         }
         else if(CurrentCoinType == CoinType.DIAMOND)
         {
@@ -108,7 +109,7 @@ public class Coin : MonoBehaviour
                 twGameManager.GetGameManager().Jauge.UpdateCoinValue(this);
             }
         }
-        else
+        else if(twGameManager.GetGameManager().Jauge != null)
         {
             twGameManager.GetGameManager().Jauge.ForceCoinValue(this);
         }
