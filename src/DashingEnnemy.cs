@@ -101,6 +101,11 @@ public class DashingEnnemy : Ennemy
                     {
                         CurrentDashTime = 0;
                         CurrentDashingEnnemyStatus = DashingEnnemyStatus.noTarget;
+                        if (heroSpottedFeedback != null)
+                        {
+                            Destroy(heroSpottedFeedback);
+                            heroSpottedFeedback = null;
+                        }
                     }
                 }
                 Vector3 dir = gameObject.transform.position - hero.gameObject.transform.position;
