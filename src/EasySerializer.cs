@@ -16,8 +16,14 @@ public class EasySerializer
         Stream stream = File.Open(filePath, System.IO.FileMode.Create);
         BinaryFormatter binaryFormatter = new BinaryFormatter();
         binaryFormatter.Binder = new VersionDeserializationBinder();
-        binaryFormatter.Serialize(stream, serializableObject);
-        stream.Close();
+        try
+        {
+            binaryFormatter.Serialize(stream, serializableObject);
+        }
+        finally
+        {
+            stream.Close();
+        }
     }
 
     /// <summary>
@@ -46,8 +52,15 @@ public class EasySerializer
 
         BinaryFormatter binaryFormatter = new BinaryFormatter();
         binaryFormatter.Binder = new VersionDeserializationBinder();
-        object serializedObject = binaryFormatter.Deserialize(stream);
-        stream.Close();
+        object serializedObject;
+        try
+        {
+            serializedObject = binaryFormatter.Deserialize(stream);
+        }
+        finally
+        {
+            stream.Close();
+        }
 
         return serializedObject;
     }
