@@ -140,6 +140,7 @@ public class EffectRandomMove : MonoBehaviour {
 	}
 	
 	void OnDisable() {
+		spriteTrans.DOKill();
 		ResetParam();
 		bStart = false;
 	}

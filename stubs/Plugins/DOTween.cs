@@ -98,7 +98,7 @@ namespace DG.Tweening
 	// A tween of one value of a target object: startup reads where the value is, apply sets it for an eased 0..1.
 	public class Tweener : Tween
 	{
-		readonly UnityEngine.Object target;
+		internal readonly UnityEngine.Object target;
 		readonly Action startup;
 		readonly Action<float> apply;
 
@@ -185,6 +185,20 @@ namespace DG.Tweening
 			t.createdFrame = Time.frameCount;
 			runner.tweens.Add(t);
 			return t;
+		}
+
+		internal static int Kill(UnityEngine.Object target)
+		{
+			int killed = 0;
+			foreach (Tween t in runner == null ? new List<Tween>() : runner.tweens)
+			{
+				if (!t.killed && t is Tweener tw && ReferenceEquals(tw.target, target))
+				{
+					t.Kill();
+					killed++;
+				}
+			}
+			return killed;
 		}
 
 		internal static Tweener To(UnityEngine.Object target, float duration, Action startup, Action<float> apply)
@@ -280,6 +294,12 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		// Kills the live tweens of this target; the number killed.
+		public static int DOKill(this Component target)
+		{
+			return DOTween.Kill(target);
+		}
+
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
 			Vector3 from = Vector3.zero;
