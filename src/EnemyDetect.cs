@@ -90,6 +90,7 @@ public class EnemyDetect : MonoBehaviour {
                     if (lsEnemyInRange[iStartIndex].fDistance > MAX_DISTANCE)
                     {
                         lsEnemyInRange.RemoveAt(iStartIndex);
+                        continue;
                     }
                 }
                 iStartIndex++;
