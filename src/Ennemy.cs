@@ -108,7 +108,7 @@ public class Ennemy : MonoBehaviour
             {
                 foreach (Collider2D col in gameObject.GetComponentsInChildren<Collider2D>())
                 {
-                    col.enabled = true;
+                    col.enabled = false;
                 }
             }
 
