@@ -41,6 +41,7 @@ public class GetSpineCompPosition : MonoBehaviour {
 	void Update () {
 		lsRefStru.ForEach (rs =>
 		                   {
+			if (rs.spinebone == null) return;
 			vtPos = Vector3.zero;
 			vtPos.x = rs.spinebone.X ;
 			vtPos.y = rs.spinebone.Y ;
