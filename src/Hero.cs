@@ -520,7 +520,7 @@ public class Hero : MonoBehaviour {
   }
 
   public void createTutorialTipPart2 () {
-    Transform InstantiatedCirlceClick = this.transform.FindChild("animation_tuto1");
+    Transform InstantiatedCirlceClick = this.transform.FindChild("animation_tuto1(Clone)");
     if (InstantiatedCirlceClick == null) {
       GameObject go = Instantiate (circleClick);
       go.transform.position = this.transform.position;
