@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class HeroData
 {
@@ -116,6 +117,8 @@ public class HeroData
 					newalldata.SkillCDTime = Mathf.Max(alldata.SkillCDTime, singledata.SkillCDTime);
 				}
 				newalldata.SkillDuratnion = Mathf.Max(alldata.SkillDuratnion, singledata.SkillDuratnion);
+				newalldata.CostNum_Crystal = alldata.CostNum_Crystal;
+				newalldata.CostNum_Diamond = alldata.CostNum_Diamond;
 				if (singledata.costtype == VirtualCurrency.CurrencyType.Crystal)
 				{
 					newalldata.CostNum_Crystal = alldata.CostNum_Crystal+singledata.CostNum;
@@ -206,8 +209,8 @@ public class HeroData
 				break;
 			}
 			data.Level = int.Parse(num["LV"] as string);
-			data.SkillCDTime = float.Parse(num["CD_skill"] as string);
-			data.SkillDuratnion = float.Parse(num["During_skill"] as string); 
+			data.SkillCDTime = float.Parse(num["CD_skill"] as string, CultureInfo.InvariantCulture);
+			data.SkillDuratnion = float.Parse(num["During_skill"] as string, CultureInfo.InvariantCulture); 
 			if (int.Parse(num["Cost_type_crystal"] as string)== 1)
 			{
 				data.costtype = VirtualCurrency.CurrencyType.Crystal;
@@ -217,12 +220,12 @@ public class HeroData
 				data.costtype = VirtualCurrency.CurrencyType.Diamond;
 				data.CostNum = int.Parse(num["Cost_num"] as string);
 			}
-			data.Magnet_Effect = float.Parse(num["Magnet_time"] as string);
-			data.Crystal_Effect = float.Parse(num["Crystal"] as string);
-			data.Wand_Effect = float.Parse(num["Wand"] as string);
-			data.Heart_Effect = float.Parse(num["Heart"] as string);
+			data.Magnet_Effect = float.Parse(num["Magnet_time"] as string, CultureInfo.InvariantCulture);
+			data.Crystal_Effect = float.Parse(num["Crystal"] as string, CultureInfo.InvariantCulture);
+			data.Wand_Effect = float.Parse(num["Wand"] as string, CultureInfo.InvariantCulture);
+			data.Heart_Effect = float.Parse(num["Heart"] as string, CultureInfo.InvariantCulture);
 			data.Heart_LimitPlus = int.Parse(num["Heart_cap"] as string);
-			data.Wudi_Effect = float.Parse(num["Invincible_time"] as string);
+			data.Wudi_Effect = float.Parse(num["Invincible_time"] as string, CultureInfo.InvariantCulture);
 			string ftemp = num["Score_add"] as string;
 			data.Score_add = _gFunction.GetStringFloat(ftemp) / 100.0f;
 			

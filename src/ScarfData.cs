@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ScarfData {
 
@@ -49,7 +50,7 @@ public class ScarfData {
 				data.costNum = tint; 
 			}
 
-			data.Magnet_time = float.Parse(num["Magnet_time"] as string);
+			data.Magnet_time = float.Parse(num["Magnet_time"] as string, CultureInfo.InvariantCulture);
 			data.Crystal_Effect = int.Parse(num["Crystal"] as string);
 			data.Wand_Effect = int.Parse(num["Wand"] as string);
 			data.Heard_LimitPlus = int.Parse(num["Heart"] as string);
@@ -58,7 +59,7 @@ public class ScarfData {
 
 			ftemp = num["Crystal_add"] as string;
 			data.Crystal_Add = _gFunction.GetStringFloat(ftemp)/100.0f;
-			data.Discount = float.Parse(num["Discount"] as string); 
+			data.Discount = float.Parse(num["Discount"] as string, CultureInfo.InvariantCulture); 
 			data.Fate_Hero = num["Fate_hero"] as string;
 			data.Fate_Attr = num["Fate_attr"] as string;
 			data.Fate_Num = 0;
