@@ -316,7 +316,7 @@ public class HeroStateManager : Singleton<HeroStateManager> {
         int curlv = 0;
         int maxlv = 0;
         heroData = Singleton<HeroInfoSet>.Instance.GetHeroData((int)index);
-        curlv = Singleton<HeroStateManager>.instance.CurrentHeroLevel;
+        curlv = GetHeroLevel(index);
         maxlv = heroData.MaxLevel;
         if (curlv + 1 <= maxlv) {
             plvSingle = heroData.GetLevelSingleData(curlv + 1);
