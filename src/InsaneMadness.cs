@@ -25,6 +25,7 @@ public class InsaneMadness : DurationItem
 		else
 		{
 			h.GetComponent<InsaneMadness> ().ResetTimer (this.BaseDuration);
+			h.GetComponent<InsaneMadness> ().blinkStarted = false;
 			return null;
 		}
 	}
