@@ -79,7 +79,7 @@ public class Jauge : MonoBehaviour {
 			if (currentJaugeLevel == JaugeObjectives.Length) {
 				jaugeFull = true;
 			}
-			StartCoroutine(JaugeFull());
+			StartCoroutine("JaugeFull");
 
 			// Takes a snapshot of the coins present now, which UpdateCoinRoutine rerolls one per
 			// frame.
@@ -140,6 +140,7 @@ public class Jauge : MonoBehaviour {
 			SoundManager.GetSoundManager().PlayJaugeReset();
 		}
 
+		StopCoroutine("JaugeFull");
 		jaugeFull = false;
 		currentCollected = 0;
 		totalCollected = 0;

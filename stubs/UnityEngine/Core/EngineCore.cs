@@ -412,6 +412,18 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		{
+			foreach (Coroutine co in s_Coroutines)
+			{
+				if (co.m_Name == name && ReferenceEquals(co.m_Owner, owner))
+				{
+					co.m_Done = true;
+					co.m_Stack.Clear();
+				}
+			}
+		}
+
 		// ---- Invoke ----
 
 		internal static void AddInvoke(MonoBehaviour target, string method, float delay)

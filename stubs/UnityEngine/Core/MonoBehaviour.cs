@@ -20,9 +20,23 @@ namespace UnityEngine
 			return EngineCore.StartCoroutine(this, routine);
 		}
 
+		// By name: the named method's routine, which StopCoroutine(name) can stop.
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Coroutine co = StartCoroutine(EngineCore.Send(this, methodName) as IEnumerator);
+			if (co != null)
+				co.m_Name = methodName;
+			return co;
+		}
+
 		public void StopCoroutine(Coroutine routine)
 		{
 			EngineCore.StopCoroutines(this, null, routine);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			EngineCore.StopCoroutines(this, methodName);
 		}
 
 		public void Invoke(string methodName, float time)
