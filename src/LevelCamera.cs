@@ -129,6 +129,7 @@ public class LevelCamera : MonoBehaviour {
         {
             Start();
         }
+        sizeObjective = Mathf.Clamp(fbase + fspeed * CoeffRecoil, MinSize, MaxSize);
         objectiveChanged = true;
     }
 
