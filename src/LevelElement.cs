@@ -30,10 +30,10 @@ public class LevelElement : MonoBehaviour {
     {
         if (tilesSize.Equals(Vector2.zero) && TilesPrefab!=null)
         {
-            float maxX = 0;
-            float maxY = 0;
-            float minX = 0;
-            float minY = 0;
+            float maxX = float.MinValue;
+            float maxY = float.MinValue;
+            float minX = float.MaxValue;
+            float minY = float.MaxValue;
             GameObject tempTileInst = Instantiate(TilesPrefab) as GameObject;
             SpriteRenderer[] tiles = tempTileInst.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer tile in tiles)
@@ -45,7 +45,7 @@ public class LevelElement : MonoBehaviour {
                 minX = Mathf.Min(minX, tile.bounds.min.x);
                 minY = Mathf.Min(minY, tile.bounds.min.y);
             }
-            tilesSize = new Vector2(Mathf.Abs(maxX - minX), Mathf.Abs(maxY - minY));
+            tilesSize = tiles.Length > 0 ? new Vector2(Mathf.Abs(maxX - minX), Mathf.Abs(maxY - minY)) : Vector2.zero;
             Debug.Log("LevelElement.Start - Tiles Size not defined, size found automatically : " + tilesSize);
             Destroy(tempTileInst);
         }
@@ -53,8 +53,8 @@ public class LevelElement : MonoBehaviour {
         
         if (BorderHeight==0 && BorderPrefab!=null)
         {
-            float maxY = 0;
-            float minY = 0;
+            float maxY = float.MinValue;
+            float minY = float.MaxValue;
             GameObject tempBorderInst = Instantiate(BorderPrefab) as GameObject;
             SpriteRenderer[] borders = tempBorderInst.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer border in borders)
@@ -64,7 +64,7 @@ public class LevelElement : MonoBehaviour {
                 // Find Min
                 minY = Mathf.Min(minY, border.bounds.min.y);
             }
-            BorderHeight = Mathf.Abs(maxY - minY);
+            BorderHeight = borders.Length > 0 ? Mathf.Abs(maxY - minY) : 0;
             Debug.Log("LevelElement.Start - BorderSize, size found automatically : " + BorderHeight);
             Destroy(tempBorderInst);
         }
