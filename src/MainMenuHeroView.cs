@@ -213,7 +213,8 @@ public class MainMenuHeroView : Singleton<MainMenuHeroView> {
         ShowHeroSingle(false);
     }
 
-    void OnDestory() {
+    void OnDestroy() {
+        lsHeroShow.Clear();
         Singleton<HeroStateManager>.instance.SetHeroMainMenuShowList(null);
     }
 }
