@@ -84,11 +84,13 @@ public class NavigationPath : MonoBehaviour {
                     if (i > 0)
                     {
                         pathParts[i].RemoveNavigatorToPath(nav);
+                        nav.CurrentProgress = 1;
                         nav.CurrentPathPart = pathParts[i - 1];
                         nav.CurrentPathPart.AddNavigatorToPath(nav, nav.CurrentProgress);
                     }
                     else if (CurrentNavigationMode == NavigationMode.Loop)
                     {
+                        nav.CurrentPathPart.RemoveNavigatorToPath(nav);
                         nav.CurrentPathPart = pathParts[pathParts.Count-1];
                         nav.CurrentProgress = 1;
                         pathParts[pathParts.Count-1].AddNavigatorToPath(nav, nav.CurrentProgress);
@@ -100,6 +102,7 @@ public class NavigationPath : MonoBehaviour {
                         nav.CurrentProgress = 0;
                         nav.CurrentPathPart.AddNavigatorToPath(nav, 0);
                     }
+                    break;
                 }
             }
         }
