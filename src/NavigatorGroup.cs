@@ -30,16 +30,23 @@ public class NavigatorGroup : MonoBehaviour
 
 				foreach( Navigator nav in navigators ) {
 					if( nav != null ){
-						nav.InitialProgress = i;
+						float progress = i;
 						i += (1/(float)navigators.Count);
 
-						if( i > 1.0f ){
-							i %= 1f;
+						if( progress > 1.0f ){
+							progress %= 1f;
 
 							if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
-								i = 1f - i;
+								progress = 1f - progress;
+								if( nav.CurrentNavigatorDirection == Navigator.NavigatorDirection.Forward ){
+									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Backward;
+								}else{
+									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Forward;
+								}
 							}
 						}
+
+						nav.InitialProgress = progress;
 					}else{
 						Debug.LogWarning("Null navigator in pattern.");
 					}
