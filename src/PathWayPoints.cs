@@ -199,7 +199,7 @@ public class PathWayPoints : APathPart
 		{
 			float currentTotalLength = 0f;
 			
-			float normalizedProgress = nav.CurrentProgress * totalLength;
+			float normalizedProgress = (1f - nav.CurrentProgress) * totalLength;
 			
 			for( int i=nodeLengths.Count; i >0; i-- ){
 				
@@ -268,7 +268,7 @@ public class PathWayPoints : APathPart
 		{
 			float currentTotalLength = 0f;
 			
-			float normalizedProgress = progress * totalLength;
+			float normalizedProgress = (1f - progress) * totalLength;
 			
 			for( int i=nodeLengths.Count; i >0; i-- ){
 				
