@@ -422,7 +422,7 @@ public class PathWayPoints : APathPart
 	}
 
 	public void OnDestroy(){
-		foreach(PoolObject o in GetComponentsInChildren<PoolObject>())
+		foreach(PoolObject o in GetComponentsInChildren<PoolObject>(true))
 		{
 			o.RecallSelf();
 		}

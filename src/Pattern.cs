@@ -128,7 +128,7 @@ public class Pattern : MonoBehaviour {
 	public void destroyThisPattern () {
 		// Includes PoolObjects on nested children. They are recalled before the section is
 		// destroyed, so they go back to their pools rather than being destroyed with it.
-		PoolObject[] objectsInChildren = GetComponentsInChildren<PoolObject>();
+		PoolObject[] objectsInChildren = GetComponentsInChildren<PoolObject>(true);
 		foreach ( PoolObject po in objectsInChildren ) {
 			po.RecallSelf();
 		}

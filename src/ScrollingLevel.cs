@@ -353,7 +353,7 @@ public class ScrollingLevel : MonoBehaviour {
                 Pattern currentPattern = this.Patterns[0];
 
                 StartCoroutine(GeneratePatternOverTime());
-                var poolObjects = currentPattern.GetComponentsInChildren<PoolObject>();
+                var poolObjects = currentPattern.GetComponentsInChildren<PoolObject>(true);
                 foreach (var obj in poolObjects) obj.RecallSelf();
                 Patterns.Remove(currentPattern);
                 Destroy(currentPattern.gameObject);

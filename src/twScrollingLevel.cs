@@ -253,7 +253,7 @@ public class twScrollingLevel : MonoBehaviour {
                 if ((Patterns[0].gameObject.transform.position.y + (Patterns[0].Height / 2)) - (scrollingCamera.transform.position.y - cameraYOffset) < LowestGeneratedHeight) {
                     Pattern pToErase = Patterns[0];
                     StartCoroutine(GeneratePatternOverTime());
-                    foreach (PoolObject poolObject in pToErase.GetComponentsInChildren<PoolObject>()) {
+                    foreach (PoolObject poolObject in pToErase.GetComponentsInChildren<PoolObject>(true)) {
                         poolObject.RecallSelf();
                     }
                     Patterns.Remove(pToErase);
