@@ -60,7 +60,7 @@ public class PatternObject : MonoBehaviour {
             }
             if (ParentPattern != null)
             {
-                if (UnityEngine.Random.Range(0, 100) <= ExistAt)
+                if (UnityEngine.Random.Range(0, 100) < ExistAt)
                 {
                     gameObject.SetActive(true);
                 }
