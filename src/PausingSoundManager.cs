@@ -66,6 +66,10 @@ public class PausingSoundManager : MonoBehaviour
             {
                 SoundManager.GetSoundManager().SetPausingSourceVolume(volume);
             }
+            else
+            {
+                SoundManager.GetSoundManager().SetPausingSourceVolume(0);
+            }
         }
     }
 }
