@@ -184,8 +184,10 @@ public class PoolManager : MonoBehaviour {
 	
 	public void playSlashFeedback ( Vector3 position ) {
 		PoolObject po;
+		ObjectPool pool = SlashFeedback;
 		// The golden variant is used while the hero carries a SlashBonus component.
 		if( twGameManager.GetGameManager().Hero.GetComponent<SlashBonus>( ) != null ) {
+			pool = GoldenSwordSlashFeedback;
 			po = GoldenSwordSlashFeedback.CallObject( position );
 		} else { po = SlashFeedback.CallObject(position); }
 		// Random tilt between -10 and 40 degrees around Z.
@@ -196,7 +198,7 @@ public class PoolManager : MonoBehaviour {
 			po.GetComponentInChildren<Animator>().Play("feedback_slash", -1, 0);
 		}
 		// The copy is handed back after one second.
-		SlashFeedback.ReCallObjectDelayed(po, 1);
+		pool.ReCallObjectDelayed(po, 1);
 	}
 
 	public void InstantiatePoolsOverTime ( LevelElement le ) {
