@@ -55,7 +55,7 @@ public class ReboundCollider : MonoBehaviour {
 				RemainingBounce--;
 				transform.position = new Vector3 (transform.position.x, height - radiusCollider + cam.transform.position.y-0.1f, 0);
 				SoundManager.GetSoundManager ().PlayBouncingBall ();
-			} else if (transform.position.y + radiusCollider < -height+cam.transform.position.y) {
+			} else if (transform.position.y - radiusCollider < -height+cam.transform.position.y) {
 				speedY = BallSpeed+twGameManager.GetGameManager().ScrollingLevel.scrollingSpeed;
 				RemainingBounce--;
 				transform.position = new Vector3 (transform.position.x, -height + radiusCollider + cam.transform.position.y+0.1f, 0);
