@@ -45,6 +45,6 @@ public class ShieldExplosion : ShieldHeart {
 			return null;
 		}
 		else
-			return null;
+			return base.Equip(h);
 	}
 }
