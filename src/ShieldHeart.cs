@@ -30,6 +30,7 @@ public class ShieldHeart : DurationItem {
 		{
 			StringInfo si = gameObject.AddComponent<StringInfo>();
 			si.parameters.Add(durationPerLevel[upgradeLevel].ToString());	
+			return si;
 		}
 		return null;
 	}
