@@ -17,6 +17,8 @@ public class TileShow : MonoBehaviour {
         if (prefabName == null) return;
 
         CreateTileRoot();
+        lsTileObjects.Clear();
+        iShowIndex = 0;
 
         GameObject goPrefab =LevelManager.GetInstance().GetLevelPrefab(prefabName);
         if (goPrefab == null) return;
