@@ -136,6 +136,7 @@ public class UICanvas_PreLoading : MonoBehaviour
 
                 yield return new WaitForEndOfFrame();
             }
+            yield return null;
         }
 
         toProgress = 1.0f;
