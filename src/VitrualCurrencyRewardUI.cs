@@ -57,8 +57,8 @@ public class googsList : DesignPatterns.Singleton<googsList>
             string iconName = "twProfb/UI/" + item.imageName;
             ItemTemp.image1.sprite = loadSprite(iconName);
 
-            // Fires the row's onclick event right away while the row is built, not on a later tap.
-            ItemTemp.onclick.Invoke();
+            // Fires the row's onclick event when the row's button is tapped.
+            ItemTemp.button1.onClick.AddListener(ItemTemp.onclick.Invoke);
 
             newItem.transform.SetParent(contentPanel);
             // Resets scale after reparenting, because SetParent keeps world scale by default and
