@@ -33,11 +33,11 @@ namespace braveLio
             float fdegreestep = fAngleEnd - fAngleStart;
             // Example: fAngleStart 0, fAngleEnd 90 and four collections give a band of 30, so the
             // root is turned to 0, 30, 60 and 90 degrees.
-            float fangelband = fdegreestep / (collectionCounts - 1);
+            float fangelband = collectionCounts > 1 ? fdegreestep / (collectionCounts - 1) : 0.0f;
             float fcurdegree = 0.0f;
             for (int i = 0; i < collectionCounts; i++)
             {
-                fcurdegree = fangelband*i;
+                fcurdegree = fAngleStart + fangelband*i;
                 ChangeRootParam(i, fcurdegree);
                 lsEditorPathData.Add(GetCurrentPos());
             }
