@@ -42,17 +42,16 @@ namespace braveLio{
 			this.transRoot = transRoot;
 
 			vtPos.Clear();
-			Vector3 dis = Vector3.zero;
+			float dis = 0f;
 			for (int i =0,size = moveparam.vtObjective.Count; i < size; i++) {
 					if(i > 0){
-						dis += moveparam.vtObjective[i] - moveparam.vtObjective[i - 1];
+						dis += (moveparam.vtObjective[i] - moveparam.vtObjective[i - 1]).magnitude;
 					}
 				vtPos.Add(moveparam.vtObjective[i]);
 			}
-			// The summed segment vectors reduce to the last point minus the first, so the time
-			// follows the straight distance between the ends: (0,0,0),(3,0,0),(3,4,0) give
-			// (3,4,0), length 5, which is 1 second at speed 5.
-			fmovetime = dis.magnitude/MoveSpeed;
+			// The segment lengths are summed, so the time follows the length of the whole path:
+			// (0,0,0),(3,0,0),(3,4,0) give 3 + 4 = 7, which is 1.4 seconds at speed 5.
+			fmovetime = dis/MoveSpeed;
 		}
 		
 		public override void SetParam (Object param)
@@ -62,15 +61,15 @@ namespace braveLio{
 			moveparam = (MovePathParam)param;
 			moveparam.bSet = true;		
 			vtPos.Clear();
-			Vector3 dis = Vector3.zero;
+			float dis = 0f;
 			for (int i =0,size = moveparam.vtObjective.Count; i < size; i++) {
 					if(i > 0){
-						dis += moveparam.vtObjective[i] - moveparam.vtObjective[i - 1];
+						dis += (moveparam.vtObjective[i] - moveparam.vtObjective[i - 1]).magnitude;
 					}
 				vtPos.Add(moveparam.vtObjective[i]);
 			}
 			bLocalMove = moveparam.blocalmove;
-			fmovetime = dis.magnitude/MoveSpeed;
+			fmovetime = dis/MoveSpeed;
 		}
 		#endregion
 	
