@@ -4,6 +4,7 @@ using UnityEngine;
 public class sprite2mesh : MonoBehaviour {
 	public SpriteRenderer oriSprite;
 	private SpriteRenderer prevsprite;
+	private Mesh prevmesh;
 
 
 	private Vector3[] verts;
@@ -66,7 +67,11 @@ public class sprite2mesh : MonoBehaviour {
 				iOristrig = oriSprite.sprite.triangles [i];
 				newTriangles.Add (iOristrig);
 			}
-			Mesh newmesh = new Mesh ();
+			Mesh newmesh = mesh;
+			if (prevmesh != null) {
+				Destroy (prevmesh);
+			}
+			prevmesh = newmesh;
 			GetComponent<MeshFilter> ().mesh = newmesh;
 			newmesh.vertices = newVertices.ToArray ();
 			newmesh.uv = newUV.ToArray ();
