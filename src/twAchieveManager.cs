@@ -43,7 +43,7 @@ public class twAchieveManager : Singleton<twAchieveManager> {
                 {
                     for (int i = 0; i < ach.rewardIDs.Length; i++)
                     {
-                        if(ach.progress > ach.conditionValues[i] && ach.rewardIDs[i] != string.Empty)
+                        if(ach.progress >= ach.conditionValues[i] && ach.rewardIDs[i] != string.Empty)
                             unlockedFeatures.Add(ach.rewardIDs[i]);
                     }
                 }
