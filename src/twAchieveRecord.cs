@@ -69,7 +69,7 @@ public class AchieveRecordCompare : IComparer<twAchieveRecord>
     {
         if (x._achieve.isAllCompleted())
         {
-            return 1;
+            return y._achieve.isAllCompleted() ? 0 : 1;
         }
         if (y._achieve.isAllCompleted())
         {
@@ -108,7 +108,7 @@ public class AchieveRecordCompare : IComparer<twAchieveRecord>
             return 1;
         }
 
-        return 1;
+        return 0;
     }
 }
 
