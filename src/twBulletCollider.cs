@@ -45,7 +45,7 @@ public class twBulletCollider : MonoBehaviour
     {
         bRun = true;
         this.bUsed = true;
-        trail.enabled = false;
+        trail.enabled = true;
         
     }
 
@@ -147,6 +147,7 @@ public class twBulletCollider : MonoBehaviour
         this.vtDirection = Vector3.zero;
         this.movement = Vector3.zero;
         this.currentDuration = 0;
+        this.flaggedForDestruction = false;
 
     }
    
