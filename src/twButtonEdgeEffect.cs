@@ -28,14 +28,18 @@ public class twButtonEdgeEffect : twParticleBase {
 			srtemp2.sortingLayerName = "Default";
 			srtemp2.sortingOrder = 2000;
 			movingpath.position = lsvtPah [0];
-			movingpath2.position = lsvtPath2 [0];			
+			if (lsvtPath2 != null) {
+				movingpath2.position = lsvtPath2 [0];
+			}
 			lsPath = lsvtPah;
 			lsPath2 = lsvtPath2;
 			int isize = lsPath.Count;
 			if (isize > 3) {
 				bshow = true;
 				PlayComp1 ();
-				PlayComp2();
+				if (lsPath2 != null) {
+					PlayComp2();
+				}
 			
 			}
 		}
