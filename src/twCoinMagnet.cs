@@ -57,7 +57,7 @@ public class twCoinMagnet : twDurationItem {
 
 	public override twItems twEquip(twHero h){
 		Singleton<twAchieveManager>.Instance.setProgress("CoinMagnetGot", CoinMagnet.timeGot); //成就任务
-		timeGot++;
+		CoinMagnet.timeGot++;
 		twCoinMagnet current = null;
 
 		if(h.GetComponent<twCoinMagnet>()==null){
