@@ -90,6 +90,7 @@ public class twFingerDrag : MonoBehaviour {
     {
         _gEvent.OnTouchEnabled -= OnTouchEnabled;
         _gEvent.OnScarfInitCompleted -= OnScarfInitCompleted;
+        if (bScarfInited && hero != null) ScarfOffset -= hero.vtScarfOffset;
         bScarfInited = false;
     }
 
@@ -145,6 +146,7 @@ public class twFingerDrag : MonoBehaviour {
                 scarfRenderer.sortingLayerName = "Avatar";
                 scarfRenderer.sortingOrder = 15;
                 scarfRenderer.SetVertexCount(TailLength + 1);
+                LastDragPoints.Clear();
                 LastDragPoints.Add(transHero.position);
                 ResetScarf();
             }
