@@ -114,6 +114,7 @@ public class twFingerDragSingle : MonoBehaviour {
     private Transform HeroPosition;
     private Transform transGraphical;
     bool bScarfInited = false;
+    private Vector3 appliedHeroScarfOffset = Vector3.zero;
     private void InitScarf()
     {
         if (!bScarfInited)
@@ -122,7 +123,8 @@ public class twFingerDragSingle : MonoBehaviour {
             HeroPrefab = hero.gameObject;
             HeroPosition = hero.transform;
             GraphicalPosition = hero.ScarfGraphic;
-            ScarfOffset += hero.vtScarfOffset;
+            ScarfOffset += hero.vtScarfOffset - appliedHeroScarfOffset;
+            appliedHeroScarfOffset = hero.vtScarfOffset;
             lsscarfRender = hero.lsScarfRenders;
             if (lsscarfRender != null && lsscarfRender.Count > 1)
             {
@@ -174,6 +176,7 @@ public class twFingerDragSingle : MonoBehaviour {
 
                 scarfRenderer.SetWidth(hero.fSingleStartWidth, hero.fSingleEndWidth);
 
+                LastDragPoints.Clear();
                 LastDragPoints.Add(HeroPosition.position);
 
                 ResetScarf();
