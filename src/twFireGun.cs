@@ -117,6 +117,13 @@ public class twFireGun : twBindSkillItem {
             h.GetFireGunPlus(this);
         }
 
+        for (int i = 0; i < lsBullets.Count; i++)
+        {
+            if (lsBullets[i] != null)
+            {
+                Destroy(lsBullets[i].gameObject);
+            }
+        }
         lsBullets.Clear();
         int MaxBullets = ShootingCount *4;
         for (int i=0;i< MaxBullets; i++)
