@@ -33,9 +33,9 @@ public class twGodMidas : twJaugeItem
 
     private void SpawnMidasHelper()
     {
-        if (GetComponentInChildren<MidasHelper>())
+        if (GetComponentInChildren<twMidasHelper>())
         {
-            MidasHelper midasHelper = GetComponentInChildren<MidasHelper>();
+            twMidasHelper midasHelper = GetComponentInChildren<twMidasHelper>();
             midasHelper.EnnemyCount += EnnemyTurnedCount;
         }
         else
