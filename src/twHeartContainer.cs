@@ -42,7 +42,7 @@ public class twHeartContainer : twItems
     {
         Singleton<twAchieveManager>.Instance.setProgress("ContainerEquipped", 1);
         twHeartContainer resitem = null;
-        if (h.GetComponent<HeartContainer>() == null)
+        if (h.GetComponent<twHeartContainer>() == null)
         {
             resitem = (twHeartContainer)(base.twEquip(h));
             resitem.MaxContainer = this.MaxContainer;
