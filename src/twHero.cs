@@ -452,7 +452,7 @@ public class twHero : MonoBehaviour {
 		SpawnMainMagic ();
 	}
 	public void createTutorialTipPart2(){
-		if (transform.FindChild("animation_tuto1") == null) {
+		if (transform.FindChild("animation_tuto1(Clone)") == null) {
 			GameObject circleClickObj = Instantiate(circleClick);
 			circleClickObj.transform.position = transform.position;
 			circleClickObj.transform.SetParent(transform, true);
