@@ -9,6 +9,7 @@ public class MidasHelper : MonoBehaviour {
 	public int EnnemyCount = 5;
 
 	private int currentEnnemyCount = 0;
+	private bool countReached = false;
 
 	private void Start(){
 
@@ -49,6 +50,7 @@ public class MidasHelper : MonoBehaviour {
 		}
 	}
 	private void TurnEnnemy(Ennemy e){
+		if (countReached) return;
 		GameObject coinbag = Instantiate (CoinBagPrefab);
 		coinbag.transform.position = e.transform.position;
 		if (e.GetComponentInParent<Pattern>() != null) {
@@ -65,6 +67,7 @@ public class MidasHelper : MonoBehaviour {
 		PoolManager.GetPoolManager ().FeedbackMidas.ReCallObjectDelayed (p, 1.5f);
 		currentEnnemyCount++;
 		if (currentEnnemyCount >= EnnemyCount) {
+			countReached = true;
 			twGameManager.GetGameManager ().Hero.RemoveGodMidas ();
 			Destroy (gameObject);
 		}

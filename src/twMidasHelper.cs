@@ -3,6 +3,7 @@ using UnityEngine;
 public class twMidasHelper : MonoBehaviour
 {
     int currentEnnemyCount;
+    bool countReached;
     public GameObject CrystalPrefab;
     public GameObject DiamondPrefab;
     public GameObject SoulStonePrefab;
@@ -64,6 +65,8 @@ public class twMidasHelper : MonoBehaviour
 
     private void TurnEnnemy(Ennemy e)
     {
+        if (countReached)
+            return;
         float chance = Random.Range(0f,1f);
         GameObject loot=null;
         if (chance <= CrystalPercent)
@@ -98,7 +101,7 @@ public class twMidasHelper : MonoBehaviour
         Singleton<twUIManager>.Instance.InGameHud.UpdateItemText(MidasItem,(EnnemyCount-currentEnnemyCount).ToString());
         if(currentEnnemyCount>=EnnemyCount)
         {
-       
+            countReached = true;
             MidasItem.EndCount();
             twGameManager.GetGameManager().Hero.RemoveGodMidas();
 
