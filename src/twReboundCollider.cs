@@ -111,7 +111,7 @@ public class twReboundCollider : MonoBehaviour {
 			col.GetComponent<Weakpoint>().Ennemy.EnnemyHit(true, true);
 			SoundManager.GetSoundManager().PlayEnnemyDeath();
 			
-		} else if (col.GetComponent<twHero>() != null || col.GetComponent<ReboundCollider>() != null) {// rebond sur hero et ball
+		} else if (col.GetComponent<twHero>() != null || col.GetComponent<twReboundCollider>() != null) {// rebond sur hero et ball
 			// On the hero or another ball, the horizontal direction reverses and the ball goes the
 			// opposite vertical way, at the same speeds as the edge bounces.
 			speedX = - speedX;
