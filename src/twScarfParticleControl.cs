@@ -278,7 +278,7 @@ public class twScarfParticleControl : MonoBehaviour {
 
 	public void ShowMainMenuScarfPreview(ScarfEffectTag lasttag,ScarfEffectTag prevtag,Transform objectpos,SpriteRenderer sprender,Sprite prevsprite)
 	{
-		if (!ScarfHaveParticles(prevtag))
+		if (!lsparticle.Exists((twScarfParticleBase pb)=>pb.particletag == prevtag && (!pb.bUsed || pb.transform.parent == objectpos)))
 		{
 			twScarfParticleBase tempparticle = null;
 			//no particle exist
@@ -294,6 +294,7 @@ public class twScarfParticleControl : MonoBehaviour {
 					dictParticleUsed.Remove(objectpos);
 					sprender.sprite = prevsprite;
 				}
+				sprender.sprite = prevsprite;
 			}
 			else
 			{
