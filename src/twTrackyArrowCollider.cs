@@ -54,7 +54,8 @@ public class twTrackyArrowCollider : MonoBehaviour {
         {
             this.shootobject = null;
         }
-        trail.enabled = false;
+        flaggedForDestruction = false;
+        trail.enabled = true;
     }
 
     public void FixedUpdate () {
