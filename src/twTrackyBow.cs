@@ -85,6 +85,11 @@ public class twTrackyBow : twBindSkillItem
             _hero.GetTrackyBowPlus(this);
         }
 
+        for (int i = 0; i < lsArrows.Count; i++)
+        {
+            if (lsArrows[i] != null)
+                Destroy(lsArrows[i].gameObject);
+        }
         lsArrows.Clear();
         int iMaxCount = INIT_ARROW_COUNT;
         for (int i = 0; i < iMaxCount; i++)
