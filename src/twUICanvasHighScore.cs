@@ -377,7 +377,7 @@ public partial class twUICanvasHighScore : twUICanvasBase
         if (hero.WatchViedioPlusEffect)
         {
             timelinecontrl.SetTimeLineDataActive("ImageScoreAdd", true,StartScoreAnim);
-            scoreviedioplus = oriscore * 2;
+            scoreviedioplus = oriscore;
             textScorePlus.text = "得分加成\n+" + (hero.GetSorePlusRate() + 1) * 100 + "%";
 
         }
