@@ -153,7 +153,7 @@ public class twUICanvasMainHud : twUICanvasBase
         if (lsBrowsHistory.Count > 0)
         {
             canvas = lsBrowsHistory[lsBrowsHistory.Count - 1];
-            lsBrowsHistory.Remove(canvas);
+            lsBrowsHistory.RemoveAt(lsBrowsHistory.Count - 1);
         }
         else
         {
