@@ -115,6 +115,10 @@ public class twUICanvasShowScarf : twUICanvasBase {
         }
         void UpdateRecord(string sinfo)
         {
+            if (UpdateIndex >= _info.Count)
+            {
+                return;
+            }
             _info[UpdateIndex].text = sinfo;
             UpdateIndex++;
         }
