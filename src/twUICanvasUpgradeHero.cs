@@ -106,7 +106,7 @@ public class twUICanvasUpgradeHero : twUICanvasBase {
         InitButtonClick("btn_RmbUpgrade",ref btn_RmbUpgrade,OnRMBUpgradeHeroClick);
         lstipsItem.Clear();
         TipsItem._goCorutine=this;
-        TipsItem._showTimelong = 2f;
+        TipsItem._showTimelong = TipsShowTimelong;
         dictImage.TryGetValue("PanelSkillTips_Magent",out PanelSkillTips_Magent);
         dictImage.TryGetValue("PanelSkillTips_CrystalBag",out PanelSkillTips_CrystalBag);
         dictImage.TryGetValue("PanelSkillTips_Wand",out PanelSkillTips_Wand);
@@ -121,10 +121,10 @@ public class twUICanvasUpgradeHero : twUICanvasBase {
         ti = new TipsItem(TipsItem.tipsTag.CrystalBag,PanelCrystalBag,PanelSkillTips_CrystalBag);
         InitButtonClick(ti._button,ti.OnClick);
         lstipsItem.Add(ti);
-        ti = new TipsItem(TipsItem.tipsTag.Magent,PanelWandEffect,PanelSkillTips_Wand);
+        ti = new TipsItem(TipsItem.tipsTag.Wand,PanelWandEffect,PanelSkillTips_Wand);
         InitButtonClick(ti._button,ti.OnClick);
         lstipsItem.Add(ti);
-        ti = new TipsItem(TipsItem.tipsTag.Magent,PanelHeartRecover,PanelSkillTips_HPRecover);
+        ti = new TipsItem(TipsItem.tipsTag.HPRecover,PanelHeartRecover,PanelSkillTips_HPRecover);
         InitButtonClick(ti._button,ti.OnClick);
         lstipsItem.Add(ti);
         if (m_bcanshow)
@@ -426,6 +426,7 @@ public class twUICanvasUpgradeHero : twUICanvasBase {
         }
         void Hide()
         {
+            _bshow=false;
             _imgTips.gameObject.SetActive(false);
         }
         IEnumerator selfDestoryProc()
