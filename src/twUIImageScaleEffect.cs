@@ -40,7 +40,7 @@ public class twUIImageScaleEffect : MonoBehaviour {
 	void OnDisable()
 	{
 		bStart = false;
-		rectTrans.sizeDelta = Vector3.one;
+		rectTrans.sizeDelta = vtOriSize;
 		rectTrans.anchoredPosition = vtOriAnchorPos;
 	}
 	
