@@ -386,6 +386,9 @@ public class twUIManager : Singleton<twUIManager>
 				if (twGameManager.GetGameManager().isMenuAnimationPlaying == true) {
 					menuAnimationTime += Time.deltaTime;
 					SoundManager.GetSoundManager().MusicSource.volume = Mathf.Lerp(1f, 0f, menuAnimationTime / this.TitleMenuAnimationFadeTime);
+				} else if (menuAnimationTime > 0f) {
+					menuAnimationTime = 0f;
+					SoundManager.GetSoundManager().MusicSource.volume = 1f;
 				}
 			}
 		}
@@ -653,10 +656,13 @@ public class twUIManager : Singleton<twUIManager>
 		}
 	}
 
+	private Dictionary<twUICanvasTag, Action<bool>> popupCloseCallbacks = new Dictionary<twUICanvasTag, Action<bool>>();
+
 	public void ShowPopupDlg(twUICanvasBase caller,twUICanvasTag dlgtag,Action<bool> closecallback=null)
 	{
 		twUICanvasBase _tempDlg = twUICanvasBase.GetCanvasByTag (dlgtag);
 		if (_tempDlg != null) {
+			popupCloseCallbacks[dlgtag] = closecallback;
 			twUITweener.CanvasFadeIn(_tempDlg, null);
 		}
 	}
@@ -665,7 +671,13 @@ public class twUIManager : Singleton<twUIManager>
 	{
 		twUICanvasBase _tempDlg = twUICanvasBase.GetCanvasByTag (dlgtag);
 		if (_tempDlg != null) {
-			twUITweener.CanvasFadeOut(_tempDlg, null);
+			Action<bool> cb;
+			popupCloseCallbacks.TryGetValue(dlgtag, out cb);
+			popupCloseCallbacks.Remove(dlgtag);
+			twUITweener.CanvasFadeOut(_tempDlg, ()=>{
+				if(cb!=null)
+					cb(bOK);
+			});
 		}
 	}
 
