@@ -20,6 +20,7 @@ public class twUIPopupDlgCommonTips : twUICanvasBase
 
     private Text textTitle;
     private Text Textinfo;
+    private TextAnchor _defaultInfoAnchor;
     private Image ImgShow;
 
     private Text TextbtnOK;
@@ -42,6 +43,7 @@ public class twUIPopupDlgCommonTips : twUICanvasBase
         base.OnInitComplete();
         dictText.TryGetValue("textTitle", out textTitle);
         dictText.TryGetValue("Textinfo", out Textinfo);
+        _defaultInfoAnchor = Textinfo.alignment;
         dictText.TryGetValue("TextbtnOK", out TextbtnOK);
         dictText.TryGetValue("textBtnCancel", out textBtnCancel);
         dictImage.TryGetValue("ImgShow", out ImgShow);
@@ -118,6 +120,7 @@ public class twUIPopupDlgCommonTips : twUICanvasBase
             ImgShow.sprite = SpriteContainer.GetSprite(Icon);
         }
         Textinfo.text = content;
+        Textinfo.alignment = _defaultInfoAnchor;
 
         panelButton.SetActive(true);
 
