@@ -30,8 +30,14 @@ public class twUIPopupDlgMainTutorialCompleted : twUICanvasBase
             VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal, 600);
             VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Diamond, 10);
 
+            btnExit.enabled = false;
             StartCoroutine(WaitProc());
         }
+    }
+
+    void OnDisable()
+    {
+        if (btnExit != null) btnExit.enabled = true;
     }
 
     public override void FadeInComplete()

@@ -68,8 +68,13 @@ public class twUIPopupDlgTutorialLevelCompleted : twUICanvasBase
             //奖励
             VirtualCurrency.AddCurrency(VirtualCurrency.CurrencyType.Crystal,400);
 
+            btnExit.enabled = false;
             StartCoroutine(WaitProc());
         }
+    }
+    void OnDisable()
+    {
+        if (btnExit != null) btnExit.enabled = true;
     }
     public override void FadeInComplete()
     {
