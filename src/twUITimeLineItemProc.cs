@@ -78,7 +78,7 @@ public class twUITimeLineItemProc : MonoBehaviour {
 		bRunedOnce = false;
 		bTimeReset = false;
 		
-		rectTrans.sizeDelta = Vector3.one;
+		rectTrans.sizeDelta = vtOriSize;
 		rectTrans.anchoredPosition = vtOriAnchorPos;
 	}
 	
