@@ -102,7 +102,11 @@ public class twUITutorialGroupItem_ProcControls_Button : twUITutorialGroupItem_P
 		while (true)
         {
 			if (iCorutineIndex > iMaxCorutineTimes)
+			{
+				if (!bExternalCallExit)
+					OnProcCompleted();
 				break;
+			}
 			if (btnObject.IsActive() && btnObject.enabled)
             {
 				SetButton();
@@ -189,6 +193,7 @@ public class twUITutorialGroupItem_ProcControls_Panel : twUITutorialGroupItem_Pr
 	private bool originactive = false;
 	WaitForSeconds _wait = new WaitForSeconds (0.1f);
 	WaitForSeconds _waitend = new WaitForSeconds (1.5f);
+	private bool bCanvasSet = false;
 	
 	public twUITutorialGroupItem_ProcControls_Panel(TutorialProcEffectType effect ):base(effect )
 	{
@@ -226,6 +231,7 @@ public class twUITutorialGroupItem_ProcControls_Panel : twUITutorialGroupItem_Pr
 	
 	private void SetControls()
 	{	
+		bCanvasSet = true;
 		Canvas v = control.gameObject.GetComponent<Canvas>();
 		if (v == null)
 		{
@@ -306,7 +312,11 @@ public class twUITutorialGroupItem_ProcControls_Panel : twUITutorialGroupItem_Pr
 	protected override void OnProcCompleted()
 	{
 		base.OnProcCompleted();
-		RestoreControl();
+		if (bCanvasSet)
+		{
+			RestoreControl();
+			bCanvasSet = false;
+		}
 		
         if (_currentEfftc != null)
         {
