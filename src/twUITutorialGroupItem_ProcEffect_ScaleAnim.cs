@@ -36,7 +36,10 @@ public class twUITutorialGroupItem_ProcEffect_ScaleAnim : twUITutorialGroupItem_
         {
             if (bMutiObjects == false)
             {
-                vtOriScale = _effectObject.transform.localScale;
+                if (_effectObject != null)
+                {
+                    vtOriScale = _effectObject.transform.localScale;
+                }
             }
             else
             {
@@ -53,7 +56,10 @@ public class twUITutorialGroupItem_ProcEffect_ScaleAnim : twUITutorialGroupItem_
         {
             if (bMutiObjects == false)
             {
-                _effectObject.transform.localScale = vtOriScale;
+                if (_effectObject != null)
+                {
+                    _effectObject.transform.localScale = vtOriScale;
+                }
             }
             else
             {
