@@ -221,9 +221,10 @@ public class twUIWidgtsBase : MonoBehaviour {
 				}
 				
 				//精灵
-				if(ts.gameObject.GetComponent<Sprite>() != null)
+				SpriteRenderer spriteRender = ts.gameObject.GetComponent<SpriteRenderer>();
+				if(spriteRender != null && spriteRender.sprite != null && !dictSprite.ContainsKey(ts.gameObject.name))
 				{
-					dictSprite.Add(ts.gameObject.name, ts.gameObject.GetComponent<Sprite>());
+					dictSprite.Add(ts.gameObject.name, spriteRender.sprite);
 				}
 			}
 			if (ts.gameObject.GetComponent<Graphic> () != null) {
