@@ -176,6 +176,8 @@ public class twUIWidgtsScarfItem : twUIWidgtsBase
                 if (_data.costtype != VirtualCurrency.CurrencyType.FREE)
                 {
                     txtScarfPriceFree.gameObject.SetActive(false);
+                    imgPriceType.gameObject.SetActive(true);
+                    txtScarfPrice.gameObject.SetActive(true);
                     imgPriceType.sprite = SpriteContainer.GetSprite(VirtualCurrency.GetVirtualCurrencyIcon(_data.costtype));
                     txtScarfPrice.text = _data.costNum.ToString();
                 }
