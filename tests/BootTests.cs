@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,6 +19,24 @@ public class BootTests
 		Play.Do("run 3");
 		Text count = (Text)twUICanvasBase.GetCanvasByTag(twUICanvasTag.MainMenuStaticHud).FindComponent(typeof(Text), "CollectibleCount");
 		Assert.Equal("123", count.text);
+	}
+
+	[Fact]
+	public void TheHeroesDataReadsTheSameOnADeviceWithCommaDecimals() => Isolated.Run(CommaDecimals);
+
+	static void CommaDecimals()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Program.Boot();
+			Assert.Equal(19.5f, Singleton<HeroInfoSet>.Instance.GetHeroData(10001).GetLevelSingleData(1).SkillCDTime);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -51,4 +51,18 @@ public class RunTests
 		Assert.True(Play.Diamonds < diamonds);
 		Assert.True(Game.Hero.CurrentHp > 0);
 	}
+
+	[Fact]
+	public void AGaugeResetRightAfterItFillsLeavesTheMultiplierAtOne() => Isolated.Run(FilledGaugeThenReset);
+
+	static void FilledGaugeThenReset()
+	{
+		Play.StartRunAndHoldTheHero(tutorialDone: true);
+		for (int i = 0; i < Game.Jauge.JaugeObjectives[0]; i++)
+			Game.Jauge.CoinCollected();
+		Game.Jauge.Reset();
+		Play.Do("run 1");
+		Assert.Equal(0, Game.Jauge.CurrentJaugeLevel);
+		Assert.Equal(1, ScoreManager.GetScoreManager().CurrentMultiplicator);
+	}
 }

@@ -74,6 +74,22 @@ public class TutorialAndRulesTests
 	}
 
 	[Fact]
+	public void TheTutorialLevelsExitPaysItsCrystalsOnceHoweverOftenItIsTapped() => Isolated.Run(TutorialLevelExit);
+
+	static void TutorialLevelExit()
+	{
+		Play.StartRunAndHoldTheHero(tutorialDone: false);
+		Singleton<twUIManager>.Instance.ShowPopupDlg(null, twUICanvasTag.Dlg_TutorialLevelCompleted);
+		Play.Do("run 1");
+		int crystals = Play.Crystals;
+		for (int i = 0; i < 3; i++)
+			Play.Click("Dlg_TutorialLevelCompleted", "btnExit");
+		Play.Do("run 3");
+		Assert.Equal(crystals + 400, Play.Crystals);
+		Assert.Equal(twGameManager.GameStatus.Menu, Game.CurrentGameStatus);
+	}
+
+	[Fact]
 	public void TheHeroTouchingAWeakpointHitsItsEnemy() => Isolated.Run(WeakpointHit);
 
 	static void WeakpointHit()
