@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 12 and 16: the start, the settings, and what is kept between starts (the quit time too).
+// The start, the settings, the heroes' data read on any device, and what is kept between starts (the quit time too).
 public class BootTests
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using System.Linq;
 using Xunit;
 
-// Jobs 5, 6, 7, 9 and 10: the end of a run, heroes, scarves, daily tasks and achievements; the high score's task double
+// The end of a run, heroes, scarves, daily tasks and achievements; the high score's task double
 // and the castle shop's key tutorial hints.
 public class MenuJobsTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8, 14, 17 and 18: the shop and the fast purchase, free crystals by video (and the "not ready" fallback),
+// The shop and the fast purchase, free crystals by video (and the "not ready" fallback),
 // the revives by video and paid (refused), and the analytics events.
 public class PurchaseAndAdTests
 {

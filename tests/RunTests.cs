@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 to 5: a run, pause and resume, death and revive, the end of a run.
+// A run, pause and resume, the gauge, death and revive, the end of a run.
 public class RunTests
 {
 	static twGameManager Game => twGameManager.GetGameManager();

@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using Xunit;
 
-// Job 19 and the game's servers: the requests go to this machine (GAME_SERVER_HOST), where the test answers.
+// The game's servers: the requests go to this machine (GAME_SERVER_HOST), where the test answers.
 public class ServerTests
 {
 	// A server on a free port of this machine that answers every GET with the given text and keeps the requests.

@@ -4,7 +4,7 @@ using GameDefine;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 and 15, and the daily tasks' rules (issue 6): the daily sign-in, the tutorial's mask and level, a weak point's hit,
+// The daily tasks' rules, the daily sign-in, the tutorial's mask, level and its exit, a weak point's hit,
 // the rounds of daily tasks and how a task's progress is fed.
 public class TutorialAndRulesTests
 {
