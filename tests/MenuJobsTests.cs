@@ -63,6 +63,20 @@ public class MenuJobsTests
 	}
 
 	[Fact]
+	public void TheWatchedVideosBonusDoublesTheRunsScore() => Isolated.Run(VideoScoreBonus);
+
+	static void VideoScoreBonus()
+	{
+		StartRun();
+		ScoreManager.GetScoreManager().AddScore(100f);
+		Game.Hero.WatchViedioPlusEffect = true;
+		DieAndClose();
+		int score = (int)ScoreManager.GetScoreManager().CurrentScore;
+		Assert.True(score > 0);
+		Assert.Equal(2 * score + Game.Hero.GetScorePlus(score) - score, Game.Hero.twScore);
+	}
+
+	[Fact]
 	public void AHeroBoughtWithCrystalsStaysUnlockedAfterARestartAndLevelsUp()
 	{
 		string save = Isolated.NewSaveFolder();
