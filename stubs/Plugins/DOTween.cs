@@ -187,18 +187,15 @@ namespace DG.Tweening
 			return t;
 		}
 
-		internal static int Kill(UnityEngine.Object target)
+		internal static void Kill(UnityEngine.Object target)
 		{
-			int killed = 0;
-			foreach (Tween t in runner == null ? new List<Tween>() : runner.tweens)
+			if (runner == null)
+				return;
+			foreach (Tween t in runner.tweens)
 			{
-				if (!t.killed && t is Tweener tw && ReferenceEquals(tw.target, target))
-				{
+				if (t is Tweener tw && ReferenceEquals(tw.target, target))
 					t.Kill();
-					killed++;
-				}
 			}
-			return killed;
 		}
 
 		internal static Tweener To(UnityEngine.Object target, float duration, Action startup, Action<float> apply)
@@ -294,10 +291,10 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		// Kills the live tweens of this target; the number killed.
-		public static int DOKill(this Component target)
+		// Kills the live tweens of this target.
+		public static void DOKill(this Component target)
 		{
-			return DOTween.Kill(target);
+			DOTween.Kill(target);
 		}
 
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)

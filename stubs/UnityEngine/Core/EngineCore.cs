@@ -311,7 +311,6 @@ namespace UnityEngine
 		{
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Routine = routine;
 			co.m_Stack.Push(routine);
 			s_Coroutines.Add(co);
 			Advance(co);
@@ -400,27 +399,16 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine handle)
+		// All of the owner's, or those started by that method name, or the one handle.
+		internal static void StopCoroutines(MonoBehaviour owner, string name, Coroutine handle)
 		{
 			foreach (Coroutine co in s_Coroutines)
 			{
 				if (co.m_Done || !ReferenceEquals(co.m_Owner, owner)) continue;
-				if (routine != null && !ReferenceEquals(co.m_Routine, routine)) continue;
+				if (name != null && co.m_Name != name) continue;
 				if (handle != null && !ReferenceEquals(co, handle)) continue;
 				co.m_Done = true;
 				co.m_Stack.Clear();
-			}
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
-		{
-			foreach (Coroutine co in s_Coroutines)
-			{
-				if (co.m_Name == name && ReferenceEquals(co.m_Owner, owner))
-				{
-					co.m_Done = true;
-					co.m_Stack.Clear();
-				}
 			}
 		}
 

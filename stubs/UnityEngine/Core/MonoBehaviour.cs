@@ -36,7 +36,7 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName)
 		{
-			EngineCore.StopCoroutines(this, methodName);
+			EngineCore.StopCoroutines(this, methodName, null);
 		}
 
 		public void Invoke(string methodName, float time)
