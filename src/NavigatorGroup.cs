@@ -30,23 +30,8 @@ public class NavigatorGroup : MonoBehaviour
 
 				foreach( Navigator nav in navigators ) {
 					if( nav != null ){
-						float progress = i;
+						nav.InitialProgress = WrapProgress(nav, i);
 						i += (1/(float)navigators.Count);
-
-						if( progress > 1.0f ){
-							progress %= 1f;
-
-							if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
-								progress = 1f - progress;
-								if( nav.CurrentNavigatorDirection == Navigator.NavigatorDirection.Forward ){
-									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Backward;
-								}else{
-									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Forward;
-								}
-							}
-						}
-
-						nav.InitialProgress = progress;
 					}else{
 						Debug.LogWarning("Null navigator in pattern.");
 					}
@@ -57,24 +42,28 @@ public class NavigatorGroup : MonoBehaviour
 
 				foreach( Navigator nav in navigators ) {
 					if( nav != null ){
-						float initialProgress = nav.InitialProgress + i;
-						if( initialProgress > 1.0f ){
-							initialProgress %= 1f;
-							if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
-								initialProgress = 1f - initialProgress;
-								if( nav.CurrentNavigatorDirection == Navigator.NavigatorDirection.Forward ){
-									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Backward;
-								}else{
-									nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Forward;
-								}
-							}
-						}
-
-						nav.InitialProgress = initialProgress;
+						nav.InitialProgress = WrapProgress(nav, nav.InitialProgress + i);
 					}
 					
 				}
 			}
 		}
+	}
+
+	// A progress past the end starts over from 0; on a ping-pong path it comes back from the end instead, the navigator
+	// turned round.
+	float WrapProgress( Navigator nav, float progress ){
+		if( progress > 1.0f ){
+			progress %= 1f;
+			if( nav.NavigationPath.CurrentNavigationMode == NavigationPath.NavigationMode.PingPong ){
+				progress = 1f - progress;
+				if( nav.CurrentNavigatorDirection == Navigator.NavigatorDirection.Forward ){
+					nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Backward;
+				}else{
+					nav.CurrentNavigatorDirection = Navigator.NavigatorDirection.Forward;
+				}
+			}
+		}
+		return progress;
 	}
 }
