@@ -18,7 +18,6 @@ public class TileShow : MonoBehaviour {
 
         CreateTileRoot();
         lsTileObjects.Clear();
-        iShowIndex = 0;
 
         GameObject goPrefab =LevelManager.GetInstance().GetLevelPrefab(prefabName);
         if (goPrefab == null) return;

@@ -292,7 +292,6 @@ public class twScarfParticleControl : MonoBehaviour {
 					tempparticle.transform.localPosition = Vector3.zero;
 					tempparticle.gameObject.SetActive(false);
 					dictParticleUsed.Remove(objectpos);
-					sprender.sprite = prevsprite;
 				}
 				sprender.sprite = prevsprite;
 			}
