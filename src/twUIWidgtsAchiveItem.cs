@@ -81,6 +81,7 @@ public class twUIWidgtsAchiveItem : twUIWidgtsBase
 		{
 			reward = rewardview;
 			m_ar._achieve.grantReward ();
+			reward.DeliverItems ();
 			BtnGetReward.image.sprite = SpriteContainer.GetSprite (BTNGRAYICON);
 			BtnGetReward.enabled = false;
 			ImgReward.sprite = SpriteContainer.GetSprite("bd_chibang_itemAreabg");
@@ -121,7 +122,6 @@ public class twUIWidgtsAchiveItem : twUIWidgtsBase
 			rt.DOMove (target, animduration).SetEase(es).Play ().OnComplete (()=>{
 				DestroyObject(go);
 				InitContent (m_ar);
-				reward.DeliverItems ();
 			});
 		}
 	}

@@ -242,7 +242,8 @@ public class MenuJobsTests
 	[Fact]
 	public void AnAchievementRewardIsClaimedOnceForDiamonds() => Isolated.Run(ClaimAchievement);
 
-	internal static void ClaimAchievement()
+	// The enemies-killed achievement reaches its first level; the player opens the achievements.
+	static void OpenTheAchievementsWithOneToClaim()
 	{
 		Play.BootPastTheTutorial();
 		Singleton<twAchieveManager>.Instance.setProgress("EnemiesKilled", 20);
@@ -250,6 +251,11 @@ public class MenuJobsTests
 		Play.Do("run 1");
 		Play.Click("MainMenuStaticHud", "btnAchievement");
 		Play.Do("run 1");
+	}
+
+	internal static void ClaimAchievement()
+	{
+		OpenTheAchievementsWithOneToClaim();
 		Achievement ach = Singleton<twAchieveManager>.Instance.trackedAch.Find(a => a.conditionID == "EnemiesKilled");
 		string[] titles = Singleton<twAchieveManager>.Instance.twAchieveRecord.Find(r => r._achieve == ach)._titles;
 		System.Func<twUIWidgtsAchiveItem, bool> item = i => titles.Contains(i.GetComponentsInChildren<Text>().First(t => t.gameObject.name == "ItemName").text);
@@ -263,5 +269,18 @@ public class MenuJobsTests
 		Play.Do("run 3");
 		Assert.Equal(diamonds, Play.Diamonds);
 		Assert.Equal(1, ach.currentLevel);
+	}
+
+	[Fact]
+	public void AnAchievementRewardClaimedJustBeforeThePanelClosesIsStillPaid() => Isolated.Run(ClaimAndLeave);
+
+	static void ClaimAndLeave()
+	{
+		OpenTheAchievementsWithOneToClaim();
+		Play.Click("TaskNAchieve", "BtnGetReward");
+		Play.Click("MainMenuStaticHud", "btnBack");
+		Play.Do("run 3");
+		Assert.False(Play.Shown(twUICanvasTag.TaskNAchieve));
+		Assert.Equal(Singleton<twIAPManager>.Instance.GetIAPItemInfo("DIAMOND_MEDIUM_REWARD_PACK").rewardvalue, Play.Diamonds);
 	}
 }
