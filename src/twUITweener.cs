@@ -99,19 +99,18 @@ public static class twUITweener
             //最后一个的时候报调用动画完成Compleete
             if (i >= canvas.GraphicList.Count - 1)
             {
-                gc.DOFade(0f, FADE_DURATION).Play().OnComplete(() =>
+                gc.DOFade(1f, FADE_DURATION).Play().OnComplete(() =>
                 {
                     if (callback != null)
                     {
                         callback();
                     }
-                    canvas.OnFadeOutCompleted();
-                    canvas.gameObject.SetActive(false);
+                    canvas.OnFadeInCompleted();
                 });
             }
             else
             {
-                gc.DOFade(0f, FADE_DURATION).Play();
+                gc.DOFade(1f, FADE_DURATION).Play();
             }
             i++;
         });
@@ -151,9 +150,9 @@ public static class twUITweener
                     {
                         callback();
                     }
-                    canvas.OnFadeInCompleted();
+                    canvas.OnFadeOutCompleted();
+                    canvas.gameObject.SetActive(false);
                 });
-                canvas.gameObject.SetActive(false);
             }
             else
             {

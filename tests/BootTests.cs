@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The start, the settings, the heroes' data read on any device, and what is kept between starts (the quit time too).
+// The start, the settings, the heroes' data read on any device, what is kept between starts (the quit time too), and a
+// dialog that fades in and out.
 public class BootTests
 {
 	[Fact]
@@ -37,6 +38,25 @@ public class BootTests
 		{
 			CultureInfo.CurrentCulture = culture;
 		}
+	}
+
+	[Fact]
+	public void ADialogThatFadesOpensAndStaysShownUntilItHasFadedOut() => Isolated.Run(FadingDialog);
+
+	static void FadingDialog()
+	{
+		Play.BootPastTheTutorial();
+		twUIManager ui = Singleton<twUIManager>.Instance;
+		ui.commonTipsDlg.FadeType = UIFadeType.iTransparent;
+		ui.ShowTips(null, false, "tip");
+		Play.Do("run 1");
+		Assert.True(ui.commonTipsDlg.gameObject.activeSelf);
+		Assert.True(ui.commonTipsDlg.GraphicRaycast);
+		ui.CloseTips();
+		Assert.True(ui.commonTipsDlg.gameObject.activeSelf);
+		Play.Do("run 1");
+		Assert.False(ui.commonTipsDlg.gameObject.activeSelf);
+		Assert.False(ui.commonTipsDlg.GraphicRaycast);
 	}
 
 	[Fact]
