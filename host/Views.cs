@@ -171,7 +171,7 @@ public static class Views
 	public static readonly HashSet<string> Skip = new HashSet<string>
 	{
 		"Item", "HeartPrefab", "UIHeartPrefab", "VirualUpgradeItemOri", "CanvasFastPurchas", "CanvasLibao", "panelTopl", "panelGold",
-		"arroweffect", "imggrade1", "txtAward_Crycstal", "txtAward_Diamond", "txtAward_Stone", "selfImg", "selfrect", "lsobjectPos",
+		"arroweffect", "imggrade1", "txtAward_Crycstal", "txtAward_Diamond", "txtAward_Stone", "selfImg", "selfrect",
 	};
 
 	// Lists the code indexes, by field name: how many elements.
@@ -183,6 +183,7 @@ public static class Views
 		["lsItems"] = 3,	// crystal, diamond, soul stone (set in Custom)
 		["actions"] = 2,	// one hint slot per in-game key tutorial that can be met together
 		["lstoutorialIcons"] = 2,	// indexed by ToutIngameIcontype
+		["lsobjectPos"] = 8,	// the main-menu pointer's marker for each ToutorialObjectDirection
 	};
 
 	// Fields made inside another of the script's objects, by name: the item lists inside the panels the code shows and

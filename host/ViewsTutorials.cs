@@ -6,11 +6,19 @@ using UnityEngine;
 // which canvas each step waits for and which of its buttons ends it. No texts (the prefabs' wording is not in the code).
 static class Tutorials
 {
-	// The in-game key tutorials: the two first-meet keys ToutorialIngameCollider raises, each shown with the arrow icon.
-	// (The main-menu records are never shown: nothing subscribes the canvas's OnToutorialCanvasShowChanged.)
+	// The main-menu key tutorials: the main HUD's buttons whose clicks save their keys, the pointer shown over the first
+	// one not done. The in-game ones: the two first-meet keys ToutorialIngameCollider raises, each shown with the arrow icon.
 	public static void KeyTutorials(twUICanvasToutorial c)
 	{
 		c.lsToutMainmenu = new List<ToutorialRecordSetMainMenu>();
+		foreach ((ToutorialTriggerKey key, string button) in new[] { (ToutorialTriggerKey.iPlaybtn, "btnStartGame"),
+			(ToutorialTriggerKey.iScarfBtn, "btnGetScarf"), (ToutorialTriggerKey.iUpgradeHeroBtn, "btnUpgradeHero") })
+			c.lsToutMainmenu.Add(new ToutorialRecordSetMainMenu
+			{
+				Refname = key.ToString(),
+				_data = new ToutorialData { key = key },
+				_show = new ToutorialShowControl_MainMenu { canvastag = twUICanvasTag.MainMenuHud, btnName = button },
+			});
 		c.lsTouInGame = new List<ToutorialRecordSetInGame>();
 		foreach (ToutorialTriggerKey key in new[] { ToutorialTriggerKey.iFirstMeetCurrencyChest, ToutorialTriggerKey.iFirstMeetItemChest })
 			c.lsTouInGame.Add(new ToutorialRecordSetInGame

@@ -4,7 +4,7 @@ using GameDefine;
 using UnityEngine;
 using Xunit;
 
-// The daily tasks' rules, the daily sign-in, the tutorial's mask, level and its exit, a weak point's hit,
+// The daily tasks' rules, the daily sign-in, the tutorial's mask, level and its exit, the main menu's key tutorial, a weak point's hit,
 // the rounds of daily tasks and how a task's progress is fed.
 public class TutorialAndRulesTests
 {
@@ -54,6 +54,21 @@ public class TutorialAndRulesTests
 		Play.Click("MainMenuHud", "btnStartGame");
 		Play.Do("run 2");
 		Assert.IsType<twScrollingLevelTuto>(Game.ScrollingLevel);
+	}
+
+	[Fact]
+	public void TheMainMenusKeyTutorialPointsAtItsButtonUntilItIsClicked() => Isolated.Run(MainMenuKeyTutorial);
+
+	static void MainMenuKeyTutorial()
+	{
+		Play.BootPastTheTutorial();
+		Play.Do("run 1");
+		twUIToutorialsShowComp_MRun pointer = Singleton<twUIManager>.Instance.toutorialCanvas.showcomp_mRun;
+		Assert.True(pointer.gameObject.activeSelf);
+		Assert.Equal(ToutorialTriggerKey.iPlaybtn, pointer.curkey);
+		Play.Click("MainMenuHud", "btnStartGame");
+		Assert.False(pointer.gameObject.activeSelf);
+		Assert.True(twGameProgress.GetToutorialKeyComplete(ToutorialTriggerKey.iPlaybtn));
 	}
 
 	[Fact]

@@ -330,12 +330,14 @@ namespace GameDefine
         void OnEnable()
         {
             _gEvent.OnToutorialInGameTrigged += OnToutorialInGameTrigged;
+            _gEvent.OnToutorialCanvasShowChanged += OnToutorialCanvasShowChanged;
         }
 
 
         void OnDisable()
         {
             _gEvent.OnToutorialInGameTrigged -= OnToutorialInGameTrigged;
+            _gEvent.OnToutorialCanvasShowChanged -= OnToutorialCanvasShowChanged;
         }
 
         //游戏内-----------------
