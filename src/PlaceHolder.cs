@@ -27,11 +27,11 @@ public class PlaceHolder : MonoBehaviour {
 
     private void Start()
     {
-        InstantiateObject();
         if (!BaseScaleDefined)
         {
             BaseScale = transform.localScale;
         }
+        InstantiateObject();
     }
 
     public void InstantiateObject()
